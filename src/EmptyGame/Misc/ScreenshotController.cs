@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace EmptyGame.Misc
+{
+	public class ScreenshotController : MonoBehaviour
+	{
+	}
+}

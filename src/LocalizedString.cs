@@ -1,0 +1,132 @@
+using System;
+using System.Linq;
+using UnityEngine;
+
+[Serializable]
+[CreateAssetMenu]
+public class LocalizedString : ScriptableObject
+{
+	public string keys;
+
+	/// <summary>
+	/// Parse fills these entries in this order.
+	/// </summary>
+	public Translation[] translations = new Translation[10]
+	{
+		new Translation
+		{
+			language = SystemLanguage.English
+		},
+		new Translation
+		{
+			language = SystemLanguage.French
+		},
+		new Translation
+		{
+			language = SystemLanguage.ChineseTraditional
+		},
+		new Translation
+		{
+			language = SystemLanguage.ChineseSimplified
+		},
+		new Translation
+		{
+			language = SystemLanguage.German
+		},
+		new Translation
+		{
+			language = SystemLanguage.Italian
+		},
+		new Translation
+		{
+			language = SystemLanguage.Japanese
+		},
+		new Translation
+		{
+			language = SystemLanguage.Portuguese
+		},
+		new Translation
+		{
+			language = SystemLanguage.Russian
+		},
+		new Translation
+		{
+			language = SystemLanguage.Spanish
+		}
+	};
+
+	public void Parse()
+	{
+		// A tab-separated row fills languages in array order. "Play\tJouer" sets English and
+		// French and leaves the rest unchanged. Extra columns are ignored.
+		if (keys.Contains("\t"))
+		{
+			string[] array = keys.Split('\t');
+			// The raw row is cleared once it has been split.
+			keys = string.Empty;
+			int num = 0;
+			Translation[] array2 = translations;
+			foreach (Translation translation in array2)
+			{
+				translation.translation = array[num];
+				if (++num >= array.Length)
+				{
+					break;
+				}
+			}
+		}
+		else
+		{
+			Translation[] array2 = translations;
+			// Without tabs, every language gets the same text.
+			foreach (Translation translation2 in array2)
+			{
+				translation2.translation = keys;
+			}
+		}
+	}
+
+	/// <summary>
+	/// Falls back to English when the current language has no entry.
+	/// </summary>
+	public string GetTranslatedItem()
+	{
+		SystemLanguage language = TranslationManager.GetLanguage();
+		if (HasTranslation(language))
+		{
+			return GetTranslation(language);
+		}
+		return GetTranslation(SystemLanguage.English);
+	}
+
+	/// <summary>
+	/// Checks only that an entry exists. The text itself may be empty.
+	/// </summary>
+	public bool HasTranslation(SystemLanguage language)
+	{
+		Translation[] array = translations;
+		foreach (Translation translation in array)
+		{
+			if (translation.language == language)
+			{
+				return true;
+			}
+		}
+		return false;
+	}
+
+	public string GetTranslation(SystemLanguage language)
+	{
+		Translation[] array = translations;
+		// The first entry wins if a language appears twice.
+		foreach (Translation translation in array)
+		{
+			if (translation.language == language)
+			{
+				return translation.translation;
+			}
+		}
+		Debug.LogWarning($"[Translation] A word '{GetTranslation(SystemLanguage.English)}' has no translation for language '{language}'.");
+		return GetTranslation(SystemLanguage.English);
+	}
+}

@@ -1,0 +1,213 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using System;
+
+/// <summary>
+/// Holds the spendable score, a temp score when enabled, and a lifetime total, all scaled by
+/// multipliers.
+/// </summary>
+public class ScoreManager : MonoBehaviour
+{
+    public static ScoreManager Instance;
+
+    [SerializeField] private bool useTempScore;
+
+    private double score;
+
+    private double tempScore;
+    private double totalScore;
+    private int revenueMultplier;
+    private int permanentMultiplier;
+
+    public static event Action<int> OnMultiplierChange;
+
+    public static bool UseTempScore
+    {
+        get
+        {
+            return Instance.useTempScore;
+        }
+    }
+
+    private void Awake()
+    {
+        Instance = this;
+    }
+
+    private void Update()
+    {
+    }
+
+    public void LoadData()
+    {
+        revenueMultplier = PlayerData.GetRevenueMultiplier();
+        totalScore = PlayerData.GetTotalScore();
+        score = PlayerData.GetScore();
+        tempScore = PlayerData.GetTempScore();
+        permanentMultiplier = PlayerData.GetPermanentMultiplier();
+        if (OnMultiplierChange != null) OnMultiplierChange(permanentMultiplier);
+
+        UpdateUI();
+    }
+
+    public int GetPermanentMultiplier()
+    {
+        return this.permanentMultiplier;
+    }
+
+    public void Restart()
+    {
+        this.score = 0;
+        this.tempScore = 0;
+
+        UpdateUI();
+    }
+
+    public void SaveData()
+    {
+        PlayerData.SaveScore(this.score);
+        PlayerData.SaveTotalScore(this.totalScore);
+        PlayerData.SaveTempScore(this.tempScore);
+        PlayerData.SaveRevenueMultiplier(this.revenueMultplier);
+    }
+
+    public void IncreasePermanentMultiplier(int amount)
+    {
+        permanentMultiplier += amount;
+        PlayerData.SavePermanentMultiplier(permanentMultiplier);
+
+        if (OnMultiplierChange != null)
+            OnMultiplierChange(permanentMultiplier);
+    }
+
+    public double GetScore()
+    {
+        return this.score;
+    }
+
+    public double GetTotalScore()
+    {
+        return this.totalScore;
+    }
+
+    public int GetRevenueMultiplier()
+    {
+        return this.revenueMultplier;
+    }
+
+    public void SetRevenueMultiplier(int newValue)
+    {
+        this.revenueMultplier = newValue;
+    }
+
+    public void IncrementDirectScore(double amount)
+    {
+        this.score += amount;
+
+        UpdateUI();
+    }
+
+    public void IncrementScore(double amount)
+    {
+        // The two multipliers add: revenue 2 plus permanent 3 makes each coin worth 5.
+        amount *= this.revenueMultplier + permanentMultiplier;
+        this.totalScore += amount;
+
+        // In temp mode earnings gather separately until CollectTempScore moves them into score.
+        if (UseTempScore)
+        {
+            this.tempScore += amount;
+        }
+        else
+        {
+            this.score += amount;
+        }
+
+        UpdateUI();
+    }
+
+    private IEnumerator RewardAnim(float duration, double amount)
+    {
+        // Only the revenue multiplier is applied here; the permanent one is added by
+        // IncrementScore when not in temp mode.
+        double realAmount = amount * this.GetRevenueMultiplier();
+
+        GameUIManager.Instance.SetRewardText("+" + realAmount.ToShortString());
+        yield return new WaitForSeconds(0.5f);
+
+        float seconds = 0;
+        double reward = realAmount;
+        double amountAdded = 0;
+
+        while (seconds < duration)
+        {
+            // Pays a per-frame share over the duration; the remainder is added after the loop so
+            // the full amount is paid.
+            double rewardPerLoop = (Time.deltaTime / duration * realAmount);
+            reward -= rewardPerLoop;
+            amountAdded += rewardPerLoop;
+
+            if (UseTempScore)
+            {
+                // In temp mode the reward goes straight to score, not back into the temp pool or
+                // total.
+                this.score += rewardPerLoop;
+                UpdateUI();
+            }
+            else
+                IncrementScore(rewardPerLoop);
+
+            GameUIManager.Instance.SetRewardText("+" + reward.ToShortString());
+
+            seconds += Time.deltaTime;
+            yield return null;
+        }
+
+        GameUIManager.Instance.SetRewardText(string.Empty);
+
+        double lastAmount = realAmount - amountAdded;
+        if (lastAmount > 0)
+        {
+            if (UseTempScore)
+            {
+                this.score += lastAmount;
+                UpdateUI();
+            }
+            else
+                IncrementScore(lastAmount);
+        }
+
+        reward -= lastAmount;
+        amountAdded += lastAmount;
+    }
+
+    public void AddReward(double amount)
+    {
+        StartCoroutine(RewardAnim(1f, amount));
+    }
+
+    public void RemoveScore(double value)
+    {
+        this.score -= value;
+        UpdateUI();
+    }
+
+    public void CollectTempScore()
+    {
+        VoodooSauce.ShowInterstitial(null);
+        StartCoroutine(RewardAnim(1f, tempScore));
+        // Cleared at once because the coroutine already holds the amount.
+        tempScore = 0;
+    }
+
+    private void UpdateUI()
+    {
+        GameUIManager.Instance.SetScoreText(this.score.ToShortString());
+
+        if (UseTempScore)
+            GameUIManager.Instance.SetTempScoreText(this.tempScore.ToShortString());
+
+        BallsManager.Instance.UpdateUI();
+    }
+}
