@@ -1,5 +1,4 @@
 using UnityEngine;
-using MoPubInternal.ThirdParty.MiniJSON;
 using System.Collections.Generic;
 using System;
 

@@ -161,6 +161,11 @@ public class Ball : MonoBehaviour
         }
     }
 
+    public void LoadFakeSave()
+    {
+        LoadSave(new BallSaveData { Position = transform.position, Direction = Random.insideUnitCircle.normalized, UpgradeLevel = 0 });
+    }
+
     public BallSaveData GetData()
     {
         var level = Upgrade.GetCurrentLevel();

@@ -16,6 +16,12 @@ public class Block : MonoBehaviour
     /// When set, every ball hitting any block is redirected straight away from that block's centre.
     /// </summary>
     public static bool FlipperMode = false;
+
+    public static bool showText = true;
+    public static bool useColor;
+    public static Color overrideColor = Color.white;
+    public static bool useGradient;
+    public static Gradient overrideColorGradient;
     
     public TextMesh Text;
     public ParticleSystem DeathParticles;

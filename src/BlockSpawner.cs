@@ -22,7 +22,7 @@ public class BlocksData
 /// </summary>
 public class BlockSpawner : MonoBehaviour
 {
-    static float BlockSpawnMinY = -10;
+    public static float BlockSpawnMinY = -10;
     public static BlockSpawner Instance;
 
     [SerializeField] private BoxCollider2D BlockZone;

@@ -61,7 +61,7 @@ IStoreListener
     void Start()
     {
         Instance = this;
-        internetManager.OnInternetConnect += TryInitialize;
+        InternetManager.OnInternetConnect += TryInitialize;
         TryInitialize();
         LoadPurchases();
         if (HasPurchasedNoAds)

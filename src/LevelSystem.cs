@@ -24,8 +24,8 @@ public class LevelSystem : MonoBehaviour
 
     public event Action<int> OnLevelComplete;
 
-    private const int MinBlocksCount = 15;
-    private const int MaxBlocksCount = 15;
+    public static int MinBlocksCount = 15;
+    public static int MaxBlocksCount = 15;
 
     [SerializeField] private BlockSpawner blockSpawner;
 

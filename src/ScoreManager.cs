@@ -28,6 +28,10 @@ public class ScoreManager : MonoBehaviour
         {
             return Instance.useTempScore;
         }
+        set
+        {
+            Instance.useTempScore = value;
+        }
     }
 
     private void Awake()

@@ -92,7 +92,7 @@ public class ShopManager : MonoBehaviour
 			{
 				// For currency items Cost holds a product index for the store, not an in-game
 				// price.
-				int itemPrice = IdleBallsPurchaseDelegate.GetCurrencyPrice(shopItem.Cost);
+				string itemPrice = IdleBallsPurchaseDelegate.GetCurrencyPrice(shopItem.Cost);
 				shopItemButton2.SetCost(itemPrice);
 				// Copy into a local so each callback keeps its own item rather than the loop
 				// variable.

@@ -5,12 +5,14 @@ namespace Misc
 {
 	public class Preload : MonoBehaviour
 	{
+		public static int currentSceneBuildIndex = 1;
+
 		private void Start()
 		{
 			// -1 is SleepTimeout.NeverSleep.
 			Screen.sleepTimeout = -1;
-			// This scene must be build index 0, with the game at index 1.
-			SceneManager.LoadScene(1);
+			// This scene must be build index 0; the game scene is index 1 unless an A/B group picks another.
+			SceneManager.LoadScene(currentSceneBuildIndex);
 		}
 	}
 }

@@ -1,0 +1,56 @@
+// Stand-in for Unity Mobile Notifications on Android (Unity.Notifications.Android): scheduled notifications are kept in a list.
+using System;
+using System.Collections.Generic;
+
+namespace Unity.Notifications.Android
+{
+    public enum Importance { None, Low, Default, High }
+
+    public class AndroidNotificationChannel
+    {
+        public AndroidNotificationChannel(string id, string name, string description, Importance importance)
+        {
+            Id = id; Name = name; Description = description; Importance = importance;
+        }
+        public string Id { get; set; }
+        public string Name { get; set; }
+        public string Description { get; set; }
+        public Importance Importance { get; set; }
+    }
+
+    public class AndroidNotification
+    {
+        public AndroidNotification() { }
+        public AndroidNotification(string title, string text, DateTime fireTime) { Title = title; Text = text; FireTime = fireTime; }
+        public string Title { get; set; }
+        public string Text { get; set; }
+        public DateTime FireTime { get; set; }
+    }
+
+    public static class AndroidNotificationCenter
+    {
+        public static readonly List<AndroidNotificationChannel> Channels = new List<AndroidNotificationChannel>();
+        public static readonly List<(int Id, string ChannelId, DateTime FireTime, string Title, string Text)> Scheduled = new List<(int, string, DateTime, string, string)>();
+        static int lastId;
+
+        static void Log(string m) { Console.Error.WriteLine("[AndroidNotificationCenter] " + m); }
+
+        public static void RegisterNotificationChannel(AndroidNotificationChannel channel)
+        {
+            Channels.RemoveAll(c => c.Id == channel.Id);
+            Channels.Add(channel);
+            Log("channel " + channel.Id);
+        }
+
+        public static int SendNotification(AndroidNotification notification, string channelId)
+        {
+            Scheduled.Add((++lastId, channelId, notification.FireTime, notification.Title, notification.Text));
+            Log("scheduled #" + lastId + " at " + notification.FireTime.ToString("yyyy-MM-dd HH:mm") + ": " + notification.Title + " / " + notification.Text);
+            return lastId;
+        }
+
+        public static void CancelNotification(int id) { Scheduled.RemoveAll(n => n.Id == id); Log("cancelled #" + id); }
+        public static void CancelAllScheduledNotifications() { Scheduled.Clear(); Log("cancelled all scheduled"); }
+        public static void CancelAllNotifications() { Scheduled.Clear(); Log("cancelled all"); }
+    }
+}
