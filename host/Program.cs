@@ -102,6 +102,7 @@ public class Player
 			((RectTransform)go.transform).GetWorldCorners(corners);
 			mouse = (corners[0] + corners[2]) * 0.5f;
 			mouseRelease = clock + Math.Max(hold, FrameTime);
+			Engine.SetInput(new Touch[0], mouse, true, keys.Where(k => clock < k.Value).Select(k => k.Key));
 			foreach (IPointerDownHandler handler in handlers) handler.OnPointerDown(new PointerEventData());
 			pressed = go.GetComponents<IPointerUpHandler>().ToList();
 			return null;

@@ -1,0 +1,101 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>The jobs as a player meets them, in the host's own scenes with frames stepped here.</summary>
+[Collection("Engine")]
+public class HostTests : EngineTest
+{
+	protected readonly Player player = new Player();
+	protected const string Rows = "Canvas/BottomBar/Upgrades/";
+
+	protected Player Launch(float seconds = 1.5f)
+	{
+		Scenes.Register();
+		Engine.LoadScene(0);
+		player.Run(seconds);
+		return player;
+	}
+
+	protected static Block[] Blocks() => Object.FindObjectsOfType<Block>();
+	protected static string Text(string path) => Player.Find(path).GetComponent<Text>().text;
+
+	[Fact]
+	public void LaunchLoadsTheGameWithRowsBlocksAndTheFirstTab()
+	{
+		Launch();
+		Assert.Equal(1, UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex);
+		Transform rows = Player.Find(Rows.TrimEnd('/')).transform;
+		Assert.Equal(new[] { "Tap", "Basic Ball", "Fast Ball", null, "Heavy Ball", "Sniper Ball" },
+			rows.Cast<Transform>().Select(r => r.Find("Name")?.GetComponent<Text>().text));
+		Assert.NotNull(rows.GetChild(3).GetComponent<CrossPromoInline>());
+		Assert.Equal(15, Blocks().Length);
+		Assert.All(Blocks(), b => Assert.Equal(100.0 / 15, b.GetLife(), 6));
+		Assert.Null(Player.Find("Canvas/BottomBar/Boosters"));
+		Assert.False(Player.Find("Canvas/BottomBar/UpgradesTab").GetComponent<Button>().interactable);
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
+	public void TouchingABlockDamagesItByTheTapValueAndHoldingRepeats()
+	{
+		Launch();
+		Block block = Blocks()[0];
+		double life = block.GetLife();
+		player.Command(string.Format(System.Globalization.CultureInfo.InvariantCulture, "touch {0} {1} 0", block.transform.position.x, block.transform.position.y));
+		player.Run(0.1f);
+		Assert.Equal(life - 1, block.GetLife(), 6);
+		Assert.Equal("1", Text("Canvas/TopBarCollect/TempScore"));
+
+		player.Command(string.Format(System.Globalization.CultureInfo.InvariantCulture, "touch {0} {1} 0.5", block.transform.position.x, block.transform.position.y));
+		player.Run(0.7f);
+		Assert.Equal(life - 5, block.GetLife(), 6);
+	}
+
+	[Fact]
+	public void ABoughtBallMovesWithinTheWallsAndDamagesBlocks()
+	{
+		Launch();
+		double before = Blocks().Sum(b => b.GetLife());
+		Assert.Null(player.Click(Rows + "UpgradeRow(Clone)#2/Buy"));
+		player.Run(6f);
+		Ball ball = Object.FindObjectsOfType<Ball>().Single(b => b.IsRunning());
+		Assert.Equal(5f, ball.GetComponent<Rigidbody2D>().velocity.magnitude, 1);
+		Assert.InRange(ball.transform.position.x, -3.4f, 3.4f);
+		Assert.InRange(ball.transform.position.y, -1.95f, 4.75f);
+		Assert.True(Blocks().Sum(b => b.GetLife()) < before);
+	}
+
+	[Fact]
+	public void ClearingEveryBlockBringsTheNextLevel()
+	{
+		Launch();
+		foreach (Block block in Blocks()) block.OnBlockTouch(block.GetLife());
+		player.Run(2f);
+		Assert.Equal(15, Blocks().Length);
+		Assert.All(Blocks(), b => Assert.Equal(150.0 / 15, b.GetLife(), 6));
+		Assert.Equal("Level 2", Text("Canvas/TopBarCollect/Level"));
+	}
+
+	[Fact]
+	public void APausedGameComesBackAfterARelaunch()
+	{
+		Launch();
+		player.Click(Rows + "UpgradeRow(Clone)#2/Buy");
+		player.Run(3f);
+		ScoreManager.Instance.IncrementDirectScore(50);
+		TapManager.Instance.Tap.Upgrade.SetLevel(2);
+		var blocks = Blocks().Select(b => (b.transform.position, b.GetLife())).OrderBy(b => b.position.x).ToList();
+		Engine.Pause(true);
+
+		Engine.Reset();
+		Launch(1f);
+		Assert.Equal(50, ScoreManager.Instance.GetScore());
+		Assert.Equal(2, TapManager.Instance.Tap.Upgrade.GetCurrentLevel());
+		Assert.Single(Object.FindObjectsOfType<Ball>(), b => b.IsRunning());
+		Block[] loaded = Blocks().OrderBy(b => b.transform.position.x).ToArray();
+		Assert.Equal(blocks.Select(b => b.position), loaded.Select(b => b.transform.position));
+		Assert.All(loaded.Zip(blocks), pair => Assert.True(pair.First.GetLife() <= pair.Second.Item2 && pair.First.GetLife() > 0));
+	}
+}
