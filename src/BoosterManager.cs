@@ -230,9 +230,9 @@ public class BoosterManager : MonoBehaviour {
     public static string FormatSeconds(int seconds, bool showHours) {
         string text = string.Empty;
         var hours = seconds / 3600;
-        seconds -= hours * 3600;
 
         if(showHours) {
+            seconds -= hours * 3600;
             if(hours < 10) {
                 text += 0;
             }
