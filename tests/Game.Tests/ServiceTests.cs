@@ -1,0 +1,223 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using mixpanel;
+using Newtonsoft.Json;
+using UnityEngine;
+using UnityEngine.Purchasing;
+using Xunit;
+
+[Collection("Engine")]
+public class ServiceTests : EngineTest
+{
+    const string NoAdsId = "com.voodoo.idleballs.iap.noads";
+
+    public ServiceTests()
+    {
+        PlayerPrefs.SetString("CurrentABTest", "No tracking");
+    }
+
+    /// <summary>The game-wide services the store and ad paths report to, and the shop that receives currency.</summary>
+    static void Services()
+    {
+        var settings = ScriptableObject.CreateInstance<GameSettings>();
+        settings.ShopItems = new[] { (0, 100), (1, 250) }.Select(p =>
+        {
+            var item = ScriptableObject.CreateInstance<ShopItem>();
+            item.Type = ShopItem.ItemType.Currency;
+            (item.Cost, item.Value) = p;
+            return item;
+        }).ToArray();
+        Set(Asleep<GameManager>(), "gameSettings", settings);
+        Asleep<ShopManager>();
+        New<ScoreManager>();
+        Set(New<TenjinManager>(), "API_KEY", "key");
+    }
+
+    AdManager Ads(bool debug)
+    {
+        AdManager ads = null;
+        Engine.Build(() => { Services(); ads = New<AdManager>(); ads.debug = debug; });
+        return ads;
+    }
+
+    static int Shown(string counter) => PlayerPrefs.GetInt(counter);
+    static int Currency => PlayerPrefs.GetInt("idleballs_total_currency");
+
+    [Fact]
+    public void PurchaseDelegateGrantsOnlyCompletedKnownProducts()
+    {
+        IdleBallsPurchaseDelegate store = null;
+        Engine.Build(() => { Services(); store = New<IdleBallsPurchaseDelegate>(); store.currencyProductIDs = new[] { "pack0", "pack1" }; });
+        Step(0.1f);
+        Assert.True(IdleBallsPurchaseDelegate.StoreConnected);
+        IdleBallsPurchaseDelegate.BuyNoAds();
+        IdleBallsPurchaseDelegate.BuyCurrency(1);
+        Assert.False(VoodooSauce.IsPremium());
+        Assert.Equal(0, Currency);
+
+        store.OnPurchaseInitiated();
+        Assert.True(PassiveGeneration.Disabled);
+        store.OnPurchaseFailure("pack1", PurchaseFailureReason.UserCancelled);
+        Assert.False(PassiveGeneration.Disabled);
+
+        store.OnPurchaseComplete("com.unknown.pack");
+        Assert.Equal(0, Currency);
+        Assert.False(VoodooSauce.IsPremium());
+        store.OnPurchaseComplete("pack1");
+        Assert.Equal(250, Currency);
+        store.OnPurchaseComplete(NoAdsId);
+        Assert.True(VoodooSauce.IsPremium());
+    }
+
+    InAppManager Store()
+    {
+        InAppManager iap = null;
+        Engine.Build(() => { Services(); New<AdManager>(); iap = New<InAppManager>(); iap.currencyProductIDs = new[] { "pack0" }; });
+        return iap;
+    }
+
+    [Fact]
+    public void InAppPricesComeFromTheStoreOnceItIsUp()
+    {
+        Set(typeof(InAppManager), "m_StoreController", null);
+        Set(typeof(InAppManager), "m_StoreExtensionProvider", null);
+        var table = new Dictionary<string, ProductMetadata>(UnityPurchasing.ProductPrices);
+        UnityPurchasing.ProductPrices[NoAdsId] = new ProductMetadata("3,99 €", 3.99m, "EUR");
+        UnityPurchasing.ProductPrices["pack0"] = new ProductMetadata("1,99 €", 1.99m, "EUR");
+        try
+        {
+            InAppManager iap = Store();
+            Assert.Equal("$3.49", iap.GetProductPrice());
+            Assert.Equal("n/a", iap.GetCurrencyPrice(0));
+            Step(0.1f);
+            Assert.Equal("3,99 €", iap.GetProductPrice());
+            Assert.Equal("1,99 €", iap.GetCurrencyPrice(0));
+        }
+        finally
+        {
+            UnityPurchasing.ProductPrices.Clear();
+            foreach (var price in table) UnityPurchasing.ProductPrices.Add(price.Key, price.Value);
+        }
+    }
+
+    [Fact]
+    public void InAppGrantsNoAdsOnlyForADuplicateNoAdsTransaction()
+    {
+        InAppManager iap = Store();
+        Step(0.1f);
+        string receipt = JsonConvert.SerializeObject(new { Store = "GooglePlay", TransactionID = "t1", Payload = JsonConvert.SerializeObject(new { json = "{}", signature = "sig" }) });
+        var noAds = new Product(new ProductDefinition(NoAdsId), new ProductMetadata("3,99 €", 3.99m, "EUR"), true, receipt, "t1");
+
+        iap.OnPurchaseFailed(noAds, PurchaseFailureReason.PaymentDeclined);
+        Assert.False(InAppManager.HasPurchasedNoAds);
+        PassiveGeneration.Disabled = true;
+        Assert.Equal(PurchaseProcessingResult.Complete, iap.ProcessPurchase(new PurchaseEventArgs(noAds)));
+        Assert.False(InAppManager.HasPurchasedNoAds || PlayerPrefs.HasKey("HasPurchasedNoAds"));
+        Assert.False(PassiveGeneration.Disabled);
+
+        iap.OnPurchaseFailed(noAds, PurchaseFailureReason.DuplicateTransaction);
+        Assert.True(InAppManager.HasPurchasedNoAds && PlayerPrefs.HasKey("HasPurchasedNoAds"));
+        Assert.Contains("SendEvent no_ads_purchased", Tenjin.Calls);
+    }
+
+    [Fact]
+    public void InterstitialsWaitAMinuteOnAFreshInstallThenThirtySecondsBetween()
+    {
+        AdManager ads = Ads(false);
+        ads.FetchAds(false, true);
+        Assert.True(ads.HasIntersitialReady());
+        ads.lastFSSeenTime = ads.lastFSSeenTime.AddSeconds(-59);
+        ads.ShowInterstitial("test");
+        Assert.Equal(0, Shown("adsFSShown"));
+        ads.lastFSSeenTime = ads.lastFSSeenTime.AddSeconds(-2);
+        ads.ShowInterstitial("test");
+        Assert.Equal(1, Shown("adsFSShown"));
+
+        ads.FetchAds(false, true);
+        ads.lastFSSeenTime = ads.lastFSSeenTime.AddSeconds(-29);
+        ads.ShowInterstitial("test");
+        Assert.Equal(1, Shown("adsFSShown"));
+        ads.lastFSSeenTime = ads.lastFSSeenTime.AddSeconds(-2);
+        ads.ShowInterstitial("test");
+        Assert.Equal(2, Shown("adsFSShown"));
+    }
+
+    [Fact]
+    public void ShowCountersAreKeptAcrossLaunches()
+    {
+        AdManager ads = Ads(false);
+        ads.FetchAds(false, true);
+        Assert.True(ads.ShowRewardedVideo("test"));
+        ads.lastFSSeenTime = DateTime.Now.AddSeconds(-31);
+        ads.ShowInterstitial("test");
+        Assert.Equal((1, 1), (Shown("adsRVShown"), Shown("adsFSShown")));
+
+        Engine.Reset();
+        PlayerPrefs.Reload();
+        ads = Ads(false);
+        ads.FetchAds(false, true);
+        ads.ShowInterstitial("test");
+        Assert.True(ads.ShowRewardedVideo("test"));
+        Assert.Equal((2, 2), (Shown("adsRVShown"), Shown("adsFSShown")));
+    }
+
+    [Fact]
+    public void DebugModeShowsEachAdAsItLoads()
+    {
+        AdManager ads = Ads(true);
+        int rewards = 0;
+        ads.SetCurrentRewardedCallback(() => rewards++);
+        ads.FetchAds(true, true);
+        Assert.False(ads.HasRewardedVideoReady() || ads.HasIntersitialReady());
+
+        MoPub.requestRewardedVideo(ads.androidRewardedVideoAdUnitSandbox, null, null, 0, 0, null);
+        Assert.Equal((1, 1), (rewards, Shown("adsRVShown")));
+        ads.lastFSSeenTime = DateTime.Now.AddSeconds(-31);
+        MoPub.requestInterstitialAd(ads.androidInterstitialAdUnitSandbox);
+        Assert.Equal(1, Shown("adsFSShown"));
+    }
+
+    [Fact]
+    public void NoAdsStopsBannersAndInterstitials()
+    {
+        AdManager ads = Ads(false);
+        int banners = 0;
+        Action<float> onBanner = _ => banners++;
+        MoPubManager.onAdLoadedEvent += onBanner;
+        try
+        {
+            ads.ShowBanner();
+            ads.FetchAds(false, true);
+            Assert.True(banners == 1 && ads.HasIntersitialReady());
+            InAppManager.ApplyNoAds();
+            Assert.False(ads.HasIntersitialReady());
+            ads.FetchAds(true, true);
+            Assert.False(ads.HasIntersitialReady());
+            Assert.Equal(1, banners);
+            MoPub.requestInterstitialAd(ads.androidInterstitialAdUnitSandbox);
+            ads.lastFSSeenTime = DateTime.MinValue;
+            ads.ShowInterstitial("test");
+            Assert.Equal(0, Shown("adsFSShown"));
+        }
+        finally { MoPubManager.onAdLoadedEvent -= onBanner; }
+    }
+
+    [Fact]
+    public void MixpanelSendsEventsOnlyForTrackedGroups()
+    {
+        Engine.Build(() => New<ScoreManager>());
+        PlayerPrefs.SetString("CurrentABTest", "No tracking");
+        Mixpanel.Calls.Clear();
+        MixpanelManager.InitializeABTest();
+        MixpanelManager.Instance.TrackPurchase("pack0");
+        MixpanelManager.Instance.TrackAdEvent("RV shown", "test");
+        Assert.Equal(new[] { "Unregister AB test group" }, Mixpanel.Calls.Distinct());
+
+        PlayerPrefs.SetString("CurrentABTest", "Control");
+        Mixpanel.Calls.Clear();
+        MixpanelManager.InitializeABTest();
+        MixpanelManager.Instance.TrackPurchase("pack0");
+        Assert.Equal(new[] { "Register AB test group = Control", "Track Purchase {Item purchased: pack0}" }, Mixpanel.Calls);
+    }
+}
