@@ -181,6 +181,7 @@ public class Player
 	static void Describe(Transform t, StringBuilder text)
 	{
 		if (!t.gameObject.activeInHierarchy || t.GetComponent<CanvasGroup>() is CanvasGroup group && group.alpha == 0 && !group.blocksRaycasts) return;
+		if (t is RectTransform && t.position.y < -Screen.height / 2) return;
 		string path = PathOf(t);
 		string words = t.GetComponent<Text>()?.text ?? t.GetComponent<TMP_Text>()?.text;
 		if (t.GetComponent<InputField>() is InputField field) words = field.text;

@@ -5,22 +5,8 @@ using Xunit;
 
 /// <summary>The jobs as a player meets them, in the host's own scenes with frames stepped here.</summary>
 [Collection("Engine")]
-public class HostTests : EngineTest
+public class HostTests : SceneTest
 {
-	protected readonly Player player = new Player();
-	protected const string Rows = "Canvas/BottomBar/Upgrades/";
-
-	protected Player Launch(float seconds = 1.5f)
-	{
-		Scenes.Register();
-		Engine.LoadScene(0);
-		player.Run(seconds);
-		return player;
-	}
-
-	protected static Block[] Blocks() => Object.FindObjectsOfType<Block>();
-	protected static string Text(string path) => Player.Find(path).GetComponent<Text>().text;
-
 	[Fact]
 	public void LaunchLoadsTheGameWithRowsBlocksAndTheFirstTab()
 	{

@@ -99,3 +99,21 @@ public abstract class EngineTest : IDisposable
         return block;
     }
 }
+
+/// <summary>Starts the host's own scenes from scene 0, with frames stepped by the test.</summary>
+public abstract class SceneTest : EngineTest
+{
+    protected readonly Player player = new Player();
+    protected const string Rows = "Canvas/BottomBar/Upgrades/";
+
+    protected Player Launch(float seconds = 1.5f)
+    {
+        Scenes.Register();
+        Engine.LoadScene(0);
+        player.Run(seconds);
+        return player;
+    }
+
+    protected static Block[] Blocks() => UnityEngine.Object.FindObjectsOfType<Block>();
+    protected static string Text(string path) => Player.Find(path).GetComponent<Text>().text;
+}
