@@ -89,6 +89,11 @@ public class Player
 		{
 			return "bad command: " + line.Trim() + " (" + e.Message + ")";
 		}
+		catch (Exception e)
+		{
+			Engine.Report(e);
+			return null;
+		}
 	}
 
 	public string Click(string path, float hold = 0)
@@ -206,6 +211,8 @@ public static class Program
 		var lines = new BlockingCollection<string>();
 		new Thread(() => { string line; while ((line = input.ReadLine()) != null) lines.Add(line); lines.CompleteAdding(); }) { IsBackground = true }.Start();
 
+		// The device's language, as a phone reports it: from the system's locale (LANG=fr_FR.UTF-8 gives French).
+		Application.systemLanguage = Enum.TryParse(CultureInfo.CurrentUICulture.EnglishName.Split(' ')[0], out SystemLanguage language) ? language : SystemLanguage.Unknown;
 		Scenes.Register();
 		Engine.LoadScene(0);
 		var player = new Player();

@@ -157,7 +157,9 @@ namespace DG.Tweening
         internal static void Step(float deltaTime)
         {
             for (int i = 0, n = Active.Count; i < n && i < Active.Count; i++)
-                if (Active[i].alive && Active[i].owner == null) Active[i].Update(deltaTime);
+                if (Active[i].alive && Active[i].owner == null)
+                    try { Active[i].Update(deltaTime); }
+                    catch (Exception e) { UnityEngine.Engine.Report(e); }
             Active.RemoveAll(t => !t.alive || t.owner != null);
         }
 

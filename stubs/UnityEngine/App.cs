@@ -51,6 +51,7 @@ namespace UnityEngine
     public static class SystemInfo
     {
         public static bool supportsGyroscope => true;
+        public static bool supportsVibration => true;
         public static string deviceUniqueIdentifier => Environment.MachineName;
     }
 
@@ -67,7 +68,7 @@ namespace UnityEngine
     }
 
     public enum RuntimePlatform { OSXPlayer, IPhonePlayer, Android }
-    public enum SystemLanguage { ChineseSimplified, ChineseTraditional, English, French, German, Italian, Japanese, Portuguese, Russian, Spanish }
+    public enum SystemLanguage { ChineseSimplified, ChineseTraditional, English, French, German, Italian, Japanese, Portuguese, Russian, Spanish, Unknown }
     public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
     public enum HideFlags { None, DontSave }
     public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }

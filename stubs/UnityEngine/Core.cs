@@ -159,6 +159,7 @@ namespace UnityEngine
 
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
+			if (!gameObject.activeInHierarchy) { Debug.LogError("Coroutine couldn't be started because " + name + " is inactive"); return null; }
 			var co = new Coroutine(this, routine);
 			Engine.coroutines.Add(co);
 			co.Step();

@@ -158,6 +158,8 @@ namespace UnityEngine
 			mb.awoken = true;
 			Send(mb, "Awake");
 			if (mb.enabled && !mb.destroyed && mb.gameObject.activeInHierarchy) Send(mb, "OnEnable");
+			// As Unity does, a starting object hears OnApplicationPause(false) after Awake.
+			if (!mb.destroyed && mb.gameObject.activeInHierarchy) Send(mb, "OnApplicationPause", false);
 		}
 
 		static void WakePending()
