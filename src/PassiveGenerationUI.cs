@@ -62,7 +62,7 @@ public class PassiveGenerationUI : MonoBehaviour
         // rather than two.
         DoubleCollectBtn.onClick.RemoveListener(DoubleCollectBtnClick);
         DoubleCollectBtn.interactable = false;
-        DoubleCollectBtn.GetComponentInChildren<Text>().text = unavailableString.GetTranslatedItem();
+        DoubleCollectBtn.GetComponentInChildren<Text>(true).text = unavailableString.GetTranslatedItem();
     }
 
     private void EnableDoubleBtn()
@@ -72,7 +72,7 @@ public class PassiveGenerationUI : MonoBehaviour
 
         DoubleCollectBtn.onClick.AddListener(DoubleCollectBtnClick);
         DoubleCollectBtn.interactable = true;
-        DoubleCollectBtn.GetComponentInChildren<Text>().text = doubleCollectString.GetTranslatedItem();
+        DoubleCollectBtn.GetComponentInChildren<Text>(true).text = doubleCollectString.GetTranslatedItem();
     }
 
     void OnEnable()
@@ -188,7 +188,7 @@ public class PassiveGenerationUI : MonoBehaviour
         while (timer < duration)
         {
             timer += Time.deltaTime;
-            float percent = timer / duration;
+            float percent = Mathf.Clamp01(timer / duration);
 
             // Counts up linearly: for a reward of 1000 after 1.25 s of 2.5 s, this shows 500.
             RewardText.text = (percent * reward).ToShortString();

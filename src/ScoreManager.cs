@@ -146,9 +146,9 @@ public class ScoreManager : MonoBehaviour
 
         while (seconds < duration)
         {
-            // Pays a per-frame share over the duration; the remainder is added after the loop so
-            // the full amount is paid.
-            double rewardPerLoop = (Time.deltaTime / duration * realAmount);
+            // Pays a per-frame share over the duration, never more than is left; the remainder is
+            // added after the loop so the full amount is paid.
+            double rewardPerLoop = Math.Min(Time.deltaTime / duration * realAmount, reward);
             reward -= rewardPerLoop;
             amountAdded += rewardPerLoop;
 
