@@ -1,8 +1,11 @@
 using System;
+using Unity.Notifications.Android;
 using UnityEngine;
 
 public class NotificationManager : MonoBehaviour
 {
+    private const string ChannelId = "revenue";
+
     public static DateTime GetNotificationTime(int day)
     {
         // Current day
@@ -18,13 +21,17 @@ public class NotificationManager : MonoBehaviour
 
     public static void ClearNotifications()
     {
+        AndroidNotificationCenter.CancelAllScheduledNotifications();
     }
 
     public static void PushRevenuNotification(double revenu, int day)
     {
+        PushRevenuNotification(revenu, GetNotificationTime(day));
     }
 
     public static void PushRevenuNotification(double revenu, DateTime date)
     {
+        AndroidNotificationCenter.RegisterNotificationChannel(new AndroidNotificationChannel(ChannelId, "Revenue", "Earnings waiting in the game", Importance.Default));
+        AndroidNotificationCenter.SendNotification(new AndroidNotification("Your balls kept working!", "Come back to collect " + revenu.ToShortString() + "!", date), ChannelId);
     }
 }

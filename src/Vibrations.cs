@@ -37,7 +37,7 @@ public class Vibrations : MonoBehaviour
 
     private bool DeviceIsCompatibleWithVibrations()
     {
-        return false;
+        return SystemInfo.supportsVibration;
     }
 
     private void Disable()
