@@ -19,6 +19,7 @@ public class Ball : MonoBehaviour
     SpriteRenderer _spriteRenderer;
     TrailRenderer trailRenderer;
     float defaultScale;
+    Sprite defaultSprite;
     float speedMultiplier = 1;
     BallTracker ballTracker;
 
@@ -39,9 +40,63 @@ public class Ball : MonoBehaviour
         }
         ballTracker = GetComponent<BallTracker>();
         defaultScale = transform.localScale.x;
+        defaultSprite = _spriteRenderer.sprite;
         // Every ball hears every upgrade buy. ResetBallPosition acts only while this ball's level
         // still reads -1.
         Upgrade.OnUpgradeBuy += ResetBallPosition;
+    }
+
+    void OnEnable()
+    {
+        // The debug menu's ball settings reach the balls in play; destroyed balls drop off.
+        DebugManager.BallsManager.OnSpriteChange += SetSprite;
+        DebugManager.BallsManager.OnColorChange += SetColor;
+        DebugManager.BallsManager.OnGravityChange += SetGravity;
+        DebugManager.BallsManager.OnTrailChange += SetTrail;
+        DebugManager.BallsManager.OnScaleChange += SetScale;
+    }
+
+    void OnDisable()
+    {
+        DebugManager.BallsManager.OnSpriteChange -= SetSprite;
+        DebugManager.BallsManager.OnColorChange -= SetColor;
+        DebugManager.BallsManager.OnGravityChange -= SetGravity;
+        DebugManager.BallsManager.OnTrailChange -= SetTrail;
+        DebugManager.BallsManager.OnScaleChange -= SetScale;
+    }
+
+    void SetSprite(Sprite sprite)
+    {
+        // No sprite (the menu's default entry) gives back the ball's own.
+        _spriteRenderer.sprite = sprite ? sprite : defaultSprite;
+    }
+
+    void SetColor(Color color)
+    {
+        _spriteRenderer.color = color;
+    }
+
+    void SetGravity(bool gravity)
+    {
+        _rigidbody.gravityScale = gravity ? 1f : 0f;
+    }
+
+    void SetTrail(bool trail)
+    {
+        if (trail)
+        {
+            EnableTrail();
+        }
+        else
+        {
+            DisableTrail();
+        }
+    }
+
+    void SetScale(float scale, bool globalScale)
+    {
+        // A global scale is the same for every ball; otherwise it multiplies the ball's own.
+        transform.localScale = Vector3.one * scale * (globalScale ? 1f : defaultScale);
     }
 
     void ClearTrailsAndParticles()

@@ -40,6 +40,7 @@ public class Block : MonoBehaviour
     double _maxLife;
     SpriteRenderer _spriteRenderer;
     float defaultScale;
+    Sprite defaultSprite;
     private Tween _tween;
     private int _spawnPointIndex;
     Coroutine _textCoroutine;
@@ -48,6 +49,7 @@ public class Block : MonoBehaviour
     {
         _spriteRenderer = GetComponentInChildren<SpriteRenderer>();
         defaultScale = transform.localScale.x;
+        defaultSprite = _spriteRenderer.sprite;
     }
 
     private void Start()
@@ -65,15 +67,26 @@ public class Block : MonoBehaviour
     void OnEnable()
     {
         // Subscriptions follow the enabled state so disabled or destroyed blocks drop off the
-        // static fever events.
+        // static fever events and the debug menu's events. A new block takes the chosen sprite.
         TapManager.OnTapFeverStart += StartFever;
         TapManager.OnTapFeverEnd += StopFever;
+        DebugManager.BlocksManager.OnDebugChange += UpdateUI;
+        DebugManager.BlocksManager.OnSpriteChange += SetSprite;
+        SetSprite(DebugManager.BlocksManager.GetCurrentSprite());
     }
 
     void OnDisable()
     {
         TapManager.OnTapFeverStart -= StartFever;
         TapManager.OnTapFeverEnd -= StopFever;
+        DebugManager.BlocksManager.OnDebugChange -= UpdateUI;
+        DebugManager.BlocksManager.OnSpriteChange -= SetSprite;
+    }
+
+    void SetSprite(Sprite sprite)
+    {
+        // No sprite (the menu's default entry) gives back the block's own.
+        _spriteRenderer.sprite = sprite ? sprite : defaultSprite;
     }
 
     private void Update()
@@ -123,8 +136,13 @@ public class Block : MonoBehaviour
 
     Color GetCurrentColor()
     {
+        // The debug menu's custom colour, then its custom gradient, replace the block's gradient.
+        if (useColor)
+        {
+            return overrideColor;
+        }
         // The ratio is 1 at full life and 0 when empty.
-        return ColorGradient.Evaluate((float)(_life / _maxLife));
+        return (useGradient ? overrideColorGradient : ColorGradient).Evaluate((float)(_life / _maxLife));
     }
 
     public void EnableTutorial()
@@ -208,7 +226,7 @@ public class Block : MonoBehaviour
                 Text.fontSize = 60;
             }
 
-            Text.text = _life.ToShortString();
+            Text.text = showText ? _life.ToShortString() : string.Empty;
             _color = GetCurrentColor();    
         }
     }

@@ -76,7 +76,7 @@ public class HostTests : SceneTest
 		Engine.Pause(true);
 
 		Engine.Reset();
-		Launch(1f);
+		Launch(0.05f);
 		Assert.Equal(50, ScoreManager.Instance.GetScore());
 		Assert.Equal(2, TapManager.Instance.Tap.Upgrade.GetCurrentLevel());
 		Assert.Single(Object.FindObjectsOfType<Ball>(), b => b.IsRunning());

@@ -15,6 +15,7 @@ public class PhysicsTests : EngineTest
             block = NewBlock(new Vector3(0, 1));
             ball = New<Ball>();
             ball.transform.position = new Vector3(-2, 1);
+            ball.gameObject.AddComponent<SpriteRenderer>();
             ball.gameObject.AddComponent<Rigidbody2D>();
             ball.gameObject.AddComponent<CircleCollider2D>();
             ball.gameObject.AddComponent<BallTracker>();

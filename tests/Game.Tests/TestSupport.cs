@@ -22,6 +22,15 @@ public abstract class EngineTest : IDisposable
         Set(typeof(VoodooSauce), "premium", false);
         InAppManager.HasPurchasedNoAds = false;
         PassiveGeneration.Disabled = false;
+        // As at a launch: Preload's DebugManager has made the debug managers, and the statics the debug menu sets hold their defaults.
+        DebugManager.BallsManager = new DebugBallsManager();
+        DebugManager.BlocksManager = new DebugBlocksManager();
+        Block.useGradient = Block.FlipperMode = false;
+        Block.overrideColor = Color.white;
+        LevelSystem.MinBlocksCount = LevelSystem.MaxBlocksCount = 15;
+        BlockScroller.VerticalScrollingSpeed = 0;
+        BlockSpawner.BlockSpawnMinY = -10;
+        Misc.Preload.currentSceneBuildIndex = 1;
     }
 
     /// <summary>Fails the test if a script threw during it.</summary>
