@@ -7,7 +7,7 @@ namespace DG.Tweening
 {
     public delegate void TweenCallback();
 
-    public enum Ease { Linear, InQuad, OutQuad, InOutQuad, InBack, OutBack, InExpo, OutExpo }
+    public enum Ease { Linear, InQuad, OutQuad, InBack, InExpo, OutExpo }
 
     public static class DOTween
     {
@@ -76,9 +76,7 @@ namespace DG.Tweening
             {
                 case Ease.InQuad: return t * t;
                 case Ease.OutQuad: return t * (2f - t);
-                case Ease.InOutQuad: return t < 0.5f ? 2f * t * t : 1f - 2f * u * u;
                 case Ease.InBack: return c3 * t * t * t - c1 * t * t;
-                case Ease.OutBack: return 1f + c3 * u * u * u + c1 * u * u;
                 case Ease.InExpo: return t <= 0f ? 0f : MathF.Pow(2f, 10f * u);
                 case Ease.OutExpo: return t >= 1f ? 1f : 1f - MathF.Pow(2f, -10f * t);
                 default: return t;
