@@ -53,11 +53,11 @@ public class DebugMenuTests : SceneTest
 
 		Click("Ads");
 		Toggle("Sandbox Mode");
-		Assert.False(AdManager.Instance.sandbox);
+		Assert.True(AdManager.Instance.sandbox);
+		Toggle("Debug Mode");
+		Assert.True(AdManager.Instance.debug);
 		Click("Show RV");
 		Assert.Equal(1, PlayerPrefs.GetInt("adsRVShown"));
-		Toggle("Debug Mode");
-		Assert.False(AdManager.Instance.debug);
 
 		Click("< Back", "Notifications", "Test notification in 5s");
 		Assert.Contains(AndroidNotificationCenter.Scheduled, n => n.Text.Contains("123k") && (n.FireTime - DateTime.Now).TotalSeconds is > 0 and <= 5);

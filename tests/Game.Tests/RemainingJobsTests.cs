@@ -199,8 +199,8 @@ public class RemainingJobsTests : SceneTest
 	public void OlderPathsLoadTheAdUnitsInSceneZeroAndTheStoreNeverTakesPayment()
 	{
 		string log = Logged(() => Launch());
-		Assert.Contains("[MoPub] rewarded video plugins: rewarded-sandbox", log);
-		Assert.Contains("[MoPub] interstitial plugins: interstitial-sandbox", log);
+		Assert.Contains("[MoPub] rewarded video plugins: rewarded-unit", log);
+		Assert.Contains("[MoPub] interstitial plugins: interstitial-unit", log);
 		Assert.Equal("Preload", AdManager.Instance.name);
 
 		Set(typeof(InAppManager), "m_StoreController", null);
