@@ -25,6 +25,8 @@ public class Player
 	public float BusyUntil { get; private set; }
 	public float Clock { get { return clock; } }
 
+	IEnumerable<KeyCode> HeldKeys() => keys.Where(k => clock < k.Value).Select(k => k.Key);
+
 	/// <summary>Runs one frame with the input held at this moment.</summary>
 	public void Step(float deltaTime)
 	{
@@ -39,7 +41,7 @@ public class Player
 		}
 		bool down = frameTouches.Any(t => t.phase != TouchPhase.Ended) || clock < mouseRelease;
 		if (frameTouches.Count > 0) mouse = frameTouches[0].position;
-		Engine.SetInput(frameTouches.ToArray(), mouse, down, keys.Where(k => clock < k.Value).Select(k => k.Key));
+		Engine.SetInput(frameTouches.ToArray(), mouse, down, HeldKeys());
 		Engine.Frame(deltaTime);
 		clock += deltaTime;
 		touches.RemoveAll(t => t.state == 2);
@@ -107,7 +109,7 @@ public class Player
 			((RectTransform)go.transform).GetWorldCorners(corners);
 			mouse = (corners[0] + corners[2]) * 0.5f;
 			mouseRelease = clock + Math.Max(hold, FrameTime);
-			Engine.SetInput(new Touch[0], mouse, true, keys.Where(k => clock < k.Value).Select(k => k.Key));
+			Engine.SetInput(new Touch[0], mouse, true, HeldKeys());
 			foreach (IPointerDownHandler handler in handlers) handler.OnPointerDown(new PointerEventData());
 			pressed = go.GetComponents<IPointerUpHandler>().ToList();
 			return null;

@@ -275,7 +275,6 @@ namespace UnityEngine
 
 		static void CopyFields(object from, object to, Type type, Dictionary<object, object> map)
 		{
-			bool stand = type.Assembly == typeof(Engine).Assembly;
 			for (Type t = type; t != null && t != typeof(Component) && t != typeof(Object) && t != typeof(object); t = t.BaseType)
 			{
 				if (t == typeof(MonoBehaviour)) continue;
