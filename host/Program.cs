@@ -16,7 +16,7 @@ using UnityEngine.UI;
 public class Player
 {
 	public const float FrameTime = 1f / 60f;
-	readonly List<(Vector2 screen, float release, int state)> touches = new List<(Vector2, float, int)>();
+	readonly List<(Vector2 screen, float release, int state, int id)> touches = new List<(Vector2, float, int, int)>();
 	readonly Dictionary<KeyCode, float> keys = new Dictionary<KeyCode, float>();
 	Vector3 mouse;
 	float mouseRelease = -1, clock;
@@ -36,8 +36,8 @@ public class Player
 		{
 			var t = touches[i];
 			TouchPhase phase = t.state == 0 ? TouchPhase.Began : clock >= t.release ? TouchPhase.Ended : TouchPhase.Stationary;
-			frameTouches.Add(new Touch { fingerId = i, position = t.screen, phase = phase });
-			touches[i] = (t.screen, t.release, phase == TouchPhase.Ended ? 2 : 1);
+			frameTouches.Add(new Touch { fingerId = t.id, position = t.screen, phase = phase });
+			touches[i] = (t.screen, t.release, phase == TouchPhase.Ended ? 2 : 1, t.id);
 		}
 		bool down = frameTouches.Any(t => t.phase != TouchPhase.Ended) || clock < mouseRelease;
 		if (frameTouches.Count > 0) mouse = frameTouches[0].position;
@@ -74,8 +74,12 @@ public class Player
 			{
 				case "wait": BusyUntil = clock + Seconds(words, 1); return null;
 				case "touch":
+					if (Camera.main == null) return "no camera to touch through: " + line.Trim();
 					Vector3 screen = Camera.main.WorldToScreenPoint(new Vector3(Seconds(words, 1), Seconds(words, 2)));
-					touches.Add((screen, clock + Seconds(words, 3), 0));
+					// A finger keeps its id while down; a new one takes the lowest id free, as a phone gives them.
+					int id = 0;
+					while (touches.Any(t => t.id == id)) id++;
+					touches.Add((screen, clock + Seconds(words, 3), 0, id));
 					return null;
 				case "click": return Click(words[1], Seconds(words, 2));
 				case "set": return SetValue(words[1], string.Join(" ", words.Skip(2)));
@@ -218,6 +222,8 @@ public static class Program
 		Scenes.Register();
 		Engine.LoadScene(0);
 		var player = new Player();
+		// Commands are taken once the game is on screen: Preload loads the game scene in the first frame, its level's blocks come within 0.7 s.
+		player.Command("wait 1");
 		var clock = Stopwatch.StartNew();
 		double last = 0;
 		while (!Application.quitRequested)

@@ -1,4 +1,4 @@
-// Stand-in for the MoPub ads SDK: requested units load at once, shown units raise MoPubManager's events.
+// Stand-in for the MoPub ads SDK: requested units load at once, shown units pause the app while they raise MoPubManager's events.
 using System;
 using System.Collections.Generic;
 
@@ -42,8 +42,10 @@ public static class MoPub
     {
         if (!interstitialsLoaded.Remove(adUnitId)) { Log("interstitial not loaded: " + adUnitId); MoPubManager.RaiseInterstitialFailed(adUnitId); return; }
         Log("interstitial shown " + adUnitId);
+        UnityEngine.Engine.Pause(true);
         MoPubManager.RaiseInterstitialShown(adUnitId);
         MoPubManager.RaiseInterstitialDismissed(adUnitId);
+        UnityEngine.Engine.Pause(false);
     }
 
     public static void requestRewardedVideo(string adUnitId, List<MoPubMediationSetting> mediationSettings, string keywords, double latitude, double longitude, string customerId)
@@ -56,8 +58,10 @@ public static class MoPub
     {
         if (!rewardedVideosLoaded.Remove(adUnitId)) { Log("rewarded video not loaded: " + adUnitId); MoPubManager.RaiseRewardedVideoFailedToPlay(adUnitId, "not loaded"); return; }
         Log("rewarded video shown " + adUnitId);
+        UnityEngine.Engine.Pause(true);
         MoPubManager.RaiseRewardedVideoShown(adUnitId);
         MoPubManager.RaiseRewardedVideoReceivedReward(new MoPubManager.RewardedVideoData());
         MoPubManager.RaiseRewardedVideoClosed(adUnitId);
+        UnityEngine.Engine.Pause(false);
     }
 }

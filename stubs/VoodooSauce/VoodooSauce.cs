@@ -1,4 +1,4 @@
-// Stand-in for the VoodooSauce SDK facade: ads through MoPubManager's events, a store that never takes payment, analytics kept in lists.
+// Stand-in for the VoodooSauce SDK facade: full-screen ads that pause the app and raise MoPubManager's events, a store that never takes payment, analytics kept in lists.
 using System;
 using System.Collections.Generic;
 using UnityEngine.Purchasing;
@@ -21,16 +21,18 @@ public static class VoodooSauce
     public static void ShowRewardedVideo(Action<bool> onComplete)
     {
         Log("rewarded video shown");
+        UnityEngine.Engine.Pause(true);
         MoPubManager.RaiseRewardedVideoShown(string.Empty);
         onComplete?.Invoke(true);
         MoPubManager.RaiseRewardedVideoClosed(string.Empty);
+        UnityEngine.Engine.Pause(false);
         MoPubManager.RaiseRewardedVideoLoaded(string.Empty);
     }
 
     public static void ShowInterstitial(Action onComplete)
     {
         if (premium) Log("premium: no interstitial");
-        else { Log("interstitial shown"); MoPubManager.RaiseInterstitialShown(string.Empty); }
+        else { Log("interstitial shown"); UnityEngine.Engine.Pause(true); MoPubManager.RaiseInterstitialShown(string.Empty); UnityEngine.Engine.Pause(false); }
         onComplete?.Invoke();
     }
 

@@ -195,8 +195,12 @@ public class EconomyTests : SceneTest
 			player.Command("resume");
 			player.Run(0.1f);
 		}
+		// The popup's Collect showed an interstitial, which paused and resumed the app itself: this return pays.
 		Resume(100);
-		Assert.Null(Player.Find("Canvas/PassiveGeneration"));
+		player.Run(3f);
+		Assert.Equal("200", Text(Popup + "Reward"));
+		Assert.Null(player.Click(Popup + "Collect"));
+		player.Run(1.6f);
 		var store = UnityEngine.Object.FindObjectOfType<IdleBallsPurchaseDelegate>();
 		store.OnPurchaseInitiated();
 		Resume(100);
@@ -211,7 +215,7 @@ public class EconomyTests : SceneTest
 		Assert.Null(player.Click(Popup + "DoubleCollect"));
 		player.Run(4.6f);
 		Assert.Null(Player.Find("Canvas/PassiveGeneration"));
-		Assert.Equal(3 * 2 * 604800, Score, 6);
+		Assert.Equal(3 * 2 * 604800 + 200, Score, 6);
 	}
 
 	[Fact]

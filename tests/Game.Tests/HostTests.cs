@@ -27,16 +27,23 @@ public class HostTests : SceneTest
 	public void TouchingABlockDamagesItByTheTapValueAndHoldingRepeats()
 	{
 		Launch();
-		Block block = Blocks()[0];
+		Block block = Blocks()[0], other = Blocks()[1];
 		double life = block.GetLife();
-		player.Command(string.Format(System.Globalization.CultureInfo.InvariantCulture, "touch {0} {1} 0", block.transform.position.x, block.transform.position.y));
+		void Touch(Block b, float hold) => player.Command(string.Format(System.Globalization.CultureInfo.InvariantCulture, "touch {0} {1} {2}", b.transform.position.x, b.transform.position.y, hold));
+		Touch(block, 0);
 		player.Run(0.1f);
 		Assert.Equal(life - 1, block.GetLife(), 6);
 		Assert.Equal("1", Text("Canvas/TopBarCollect/TempScore"));
 
-		player.Command(string.Format(System.Globalization.CultureInfo.InvariantCulture, "touch {0} {1} 0.5", block.transform.position.x, block.transform.position.y));
+		Touch(block, 0.5f);
 		player.Run(0.7f);
 		Assert.Equal(life - 5, block.GetLife(), 6);
+
+		// Two fingers: the first lifts while the second holds; each repeat stops with its own finger.
+		Touch(block, 0.2f);
+		Touch(other, 0.4f);
+		player.Run(1.5f);
+		Assert.Equal(life - 3, other.GetLife(), 6);
 	}
 
 	[Fact]

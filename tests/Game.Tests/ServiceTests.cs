@@ -28,7 +28,11 @@ public class ServiceTests : EngineTest
             (item.Cost, item.Value) = p;
             return item;
         }).ToArray();
-        Set(Asleep<GameManager>(), "gameSettings", settings);
+        // Only its settings are wanted: kept inactive, it is not sent the pause a shown ad makes.
+        GameManager game = New<GameManager>();
+        game.gameObject.SetActive(false);
+        Set(game, "gameSettings", settings);
+        GameManager.Instance = game;
         Asleep<ShopManager>();
         New<ScoreManager>();
         Set(New<TenjinManager>(), "API_KEY", "key");
