@@ -106,6 +106,9 @@ public class Player
 	{
 		GameObject go = Find(path);
 		if (go == null) return "no such object: " + path;
+		// A CanvasGroup above that is not interactable or blocks no raycasts keeps the press away, as in the engine.
+		for (Transform t = go.transform; t != null; t = t.parent)
+			if (t.GetComponent<CanvasGroup>() is CanvasGroup group && (!group.interactable || !group.blocksRaycasts)) return path + " cannot be pressed";
 		var handlers = go.GetComponents<IPointerDownHandler>();
 		if (handlers.Length > 0)
 		{
@@ -222,19 +225,19 @@ public static class Program
 		Scenes.Register();
 		Engine.LoadScene(0);
 		var player = new Player();
-		// Commands are taken once the game is on screen: Preload loads the game scene in the first frame, its level's blocks come within 0.7 s.
-		player.Command("wait 1");
 		var clock = Stopwatch.StartNew();
 		double last = 0;
 		while (!Application.quitRequested)
 		{
-			if (player.Clock >= player.BusyUntil && lines.TryTake(out string command))
+			// Commands are taken once the game is on screen (a second's frames): Preload loads the game scene in the first, the level's 15 blocks come 0.05 s apart.
+			bool idle = player.Clock >= player.BusyUntil && Time.frameCount >= 60;
+			if (idle && lines.TryTake(out string command))
 			{
 				string answer = player.Command(command);
 				if (answer != null) Console.WriteLine(answer);
 				continue;
 			}
-			if (player.Clock >= player.BusyUntil && lines.IsCompleted) break;
+			if (idle && lines.IsCompleted) break;
 			double now = clock.Elapsed.TotalSeconds;
 			player.Step((float)Math.Min(now - last, 0.1));
 			last = now;

@@ -2,6 +2,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using UnityEngine.SceneManagement;
@@ -24,6 +25,9 @@ namespace UnityEngine
 		static float fixedTime;
 		/// <summary>Exceptions thrown by the scripts' messages, logged and kept as the engine would go on.</summary>
 		public static readonly List<Exception> Errors = new List<Exception>();
+
+		// As in the engine, the scripts run under the invariant culture whatever the system's locale; only Application.systemLanguage follows it.
+		static Engine() { CultureInfo.DefaultThreadCurrentCulture = CultureInfo.CurrentCulture = CultureInfo.InvariantCulture; }
 
 		public static void AddScene(string name, Action build) { scenes.Add((name, build)); }
 		public static void AddResource(string path, Object asset) { resources[path] = asset; }

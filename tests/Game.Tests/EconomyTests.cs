@@ -205,7 +205,7 @@ public class EconomyTests : SceneTest
 		store.OnPurchaseInitiated();
 		Resume(100);
 		Assert.Null(Player.Find("Canvas/PassiveGeneration"));
-		store.OnPurchaseFailure("com.voodoo.idleballs.iap.currency1", UnityEngine.Purchasing.PurchaseFailureReason.PaymentDeclined);
+		store.OnPurchaseFailure("com.example.game.iap.currency1", UnityEngine.Purchasing.PurchaseFailureReason.PaymentDeclined);
 		Resume(2);
 		Assert.Null(Player.Find("Canvas/PassiveGeneration"));
 
@@ -234,7 +234,7 @@ public class EconomyTests : SceneTest
 
 		foreach (string path in new[] { Items + "#4/Buy", Items + "/Buy", Shop + "NoAds" }) Assert.Null(player.Click(path));
 		Assert.Equal(("0", false, false), (Text(Shop + "Currency"), VoodooSauce.IsPremium(), PassiveGeneration.Disabled));
-		store.OnPurchaseComplete("com.voodoo.idleballs.iap.currency1");
+		store.OnPurchaseComplete("com.example.game.iap.currency1");
 		Assert.Equal("50", Text(Shop + "Currency"));
 
 		Assert.Null(player.Click(Items + "#2/Buy"));

@@ -95,7 +95,7 @@ public class RemainingJobsTests : SceneTest
 			player.Run(0.1f);
 			Assert.Equal((count + 1, "Enable"), (haptics.Count, Text(Settings + "Vibrations/Text")));
 
-			Application.systemLanguage = SystemLanguage.Unknown;
+			Application.systemLanguage = SystemLanguage.German;
 			Relaunch();
 			OpenSettings();
 			click = Tab("Shop").GetComponent<AudioSource>();
@@ -149,6 +149,7 @@ public class RemainingJobsTests : SceneTest
 		CanvasGroup prompt = Player.Find("Canvas/Notation").GetComponent<CanvasGroup>();
 		player.Run(6f);
 		Assert.Equal(0f, prompt.alpha);
+		Assert.EndsWith("cannot be pressed", player.Click("Canvas/Notation/Star5"));
 		Set(NotationManager.Instance, "notationTimer", DateTime.Now.AddDays(-1));
 		player.Run(1.1f);
 		Assert.Equal(1f, prompt.alpha);
@@ -206,12 +207,12 @@ public class RemainingJobsTests : SceneTest
 		Set(typeof(InAppManager), "m_StoreController", null);
 		Set(typeof(InAppManager), "m_StoreExtensionProvider", null);
 		InAppManager store = null;
-		Engine.Build(() => { store = New<InAppManager>(); store.currencyProductIDs = new[] { "com.voodoo.idleballs.iap.currency1" }; });
+		Engine.Build(() => { store = New<InAppManager>(); store.currencyProductIDs = new[] { "com.example.game.iap.currency1" }; });
 		player.Run(0.1f);
 		Assert.Equal(("$2.99", "$0.99"), (store.GetProductPrice(), store.GetCurrencyPrice(0)));
 		log = Logged(() => { store.BuyNoAds(); store.BuyCurrency(0); store.RestorePurchases(); });
 		Assert.Contains("'com.voodoo.idleballs.iap.noads', PurchaseFailureReason: PaymentDeclined", log);
-		Assert.Contains("'com.voodoo.idleballs.iap.currency1', PurchaseFailureReason: PaymentDeclined", log);
+		Assert.Contains("'com.example.game.iap.currency1', PurchaseFailureReason: PaymentDeclined", log);
 		Assert.Contains("RestorePurchases FAIL. Not supported on this platform", log);
 		Assert.False(InAppManager.HasPurchasedNoAds || PlayerPrefs.HasKey("HasPurchasedNoAds"));
 		Assert.Equal(0, PlayerPrefs.GetInt("idleballs_total_currency"));
