@@ -196,20 +196,21 @@ public class DebugMenuTests : SceneTest
 	public void BlockLookReachesTheBlocksInPlayAndTheNextLevel()
 	{
 		Launch();
+		Block[] plain = Blocks().Where(b => b.Text.text != "Tap\nhere").ToArray(); // the first level's tutorial block keeps its prompt
 		Open("Blocks");
 		PickSprite(3);
 		Assert.All(Blocks(), b => Assert.Equal("square", b.GetComponentInChildren<SpriteRenderer>().sprite.name));
 		Toggle("Show text");
-		Assert.All(Blocks(), b => Assert.Equal("", b.Text.text));
+		Assert.All(plain, b => Assert.Equal("", b.Text.text));
 		Toggle("Use custom color");
 		Enter("Custom color", "00FF00");
-		Assert.All(Blocks(), b => Assert.Equal(Color.green, ColorOf(b)));
+		Assert.All(plain, b => Assert.Equal(Color.green, ColorOf(b)));
 		Toggle("Use custom color");
 		Toggle("Use custom gradient");
 		Enter("Custom Gradient tint mid", "FFFF00");
 		Enter("Custom Gradient tint high", "0000FF");
-		Assert.All(Blocks(), b => Assert.Equal(Color.blue, ColorOf(b)));
-		Block hit = Blocks()[0];
+		Assert.All(plain, b => Assert.Equal(Color.blue, ColorOf(b)));
+		Block hit = plain[0];
 		hit.Damage(hit.GetMaxLife() / 2, false);
 		Assert.Equal(Hex("FFFF00"), ColorOf(hit));
 		Enter("Scale", "0.5");

@@ -182,7 +182,7 @@ public class EconomyTests : SceneTest
 		Assert.NotEqual(week, Text(Popup + "Reward"));
 		Assert.Null(Player.Find(Popup + "Collect"));
 		player.Run(2.1f);
-		Assert.Equal(week, Text(Popup + "Reward"));
+		Assert.Equal((week, "While you were away"), (Text(Popup + "Reward"), Text(Popup + "Header")));
 		Assert.Null(player.Click(Popup + "Collect"));
 		player.Run(1.6f);
 		Assert.Null(Player.Find("Canvas/PassiveGeneration"));
@@ -226,7 +226,7 @@ public class EconomyTests : SceneTest
 		store.OnInitializeSuccess();
 		Assert.Equal(("Buy", true, "$2.99"), (Text(Shop + "NoAds/Text"), Pressable(Shop + "NoAds"), Text(Shop + "NoAds/Price")));
 		Assert.Equal(new[] { "$2.99", "10C", "100C", "$0.99", "$4.99", "20C" }, Enumerable.Range(1, 6).Select(i => Text(Items + (i > 1 ? "#" + i : "") + "/Cost")));
-		Assert.Equal("0", Text(Shop + "Currency"));
+		Assert.Equal(("0", "Total multiplier: <color='green'>X0</color>"), (Text(Shop + "Currency"), Text(Shop + "Content/ShopLabel(Clone)#2/Desc")));
 
 		foreach (string path in new[] { Items + "#4/Buy", Items + "/Buy", Shop + "NoAds" }) Assert.Null(player.Click(path));
 		Assert.Equal(("0", false, false), (Text(Shop + "Currency"), VoodooSauce.IsPremium(), PassiveGeneration.Disabled));

@@ -57,10 +57,12 @@ public class HostTests : SceneTest
 	public void ClearingEveryBlockBringsTheNextLevel()
 	{
 		Launch();
+		Assert.Single(Blocks(), b => b.Text.text == "Tap\nhere");
+		Assert.All(Blocks(), b => Assert.Equal(0.8f, b.transform.localScale.x));
 		foreach (Block block in Blocks()) block.OnBlockTouch(block.GetLife());
 		player.Run(2f);
 		Assert.Equal(15, Blocks().Length);
-		Assert.All(Blocks(), b => Assert.Equal(150.0 / 15, b.GetLife(), 6));
+		Assert.All(Blocks(), b => Assert.Equal((150.0 / 15, "10"), (b.GetLife(), b.Text.text)));
 		Assert.Equal("Level 2", Text("Canvas/TopBarCollect/Level"));
 	}
 
@@ -82,6 +84,7 @@ public class HostTests : SceneTest
 		Assert.Single(Object.FindObjectsOfType<Ball>(), b => b.IsRunning());
 		Block[] loaded = Blocks().OrderBy(b => b.transform.position.x).ToArray();
 		Assert.Equal(blocks.Select(b => b.position), loaded.Select(b => b.transform.position));
+		Assert.All(loaded, b => Assert.Equal(0.8f, b.transform.localScale.x));
 		Assert.All(loaded.Zip(blocks), pair => Assert.True(pair.First.GetLife() <= pair.Second.Item2 && pair.First.GetLife() > 0));
 	}
 }

@@ -198,20 +198,19 @@ public class RemainingJobsTests : SceneTest
 	[Fact]
 	public void OlderPathsLoadTheAdUnitsInSceneZeroAndTheStoreNeverTakesPayment()
 	{
+		Set(typeof(InAppManager), "m_StoreController", null);
+		Set(typeof(InAppManager), "m_StoreExtensionProvider", null);
 		string log = Logged(() => Launch());
 		Assert.Contains("[MoPub] rewarded video plugins: rewarded-unit", log);
 		Assert.Contains("[MoPub] interstitial plugins: interstitial-unit", log);
-		Assert.Equal("Preload", AdManager.Instance.name);
+		Assert.Contains("OnInitialized: PASS", log);
+		InAppManager store = InAppManager.Instance;
+		Assert.Equal(("Preload", "Preload"), (AdManager.Instance.name, store.name));
 
-		Set(typeof(InAppManager), "m_StoreController", null);
-		Set(typeof(InAppManager), "m_StoreExtensionProvider", null);
-		InAppManager store = null;
-		Engine.Build(() => { store = New<InAppManager>(); store.currencyProductIDs = new[] { "com.voodoo.idleballs.iap.currency1" }; });
-		player.Run(0.1f);
 		Assert.Equal(("$2.99", "$0.99"), (store.GetProductPrice(), store.GetCurrencyPrice(0)));
 		log = Logged(() => { store.BuyNoAds(); store.BuyCurrency(0); store.RestorePurchases(); });
 		Assert.Contains("'com.voodoo.idleballs.iap.noads', PurchaseFailureReason: PaymentDeclined", log);
-		Assert.Contains("'com.voodoo.idleballs.iap.currency1', PurchaseFailureReason: PaymentDeclined", log);
+		Assert.Contains("'" + store.currencyProductIDs[0] + "', PurchaseFailureReason: PaymentDeclined", log);
 		Assert.Contains("RestorePurchases FAIL. Not supported on this platform", log);
 		Assert.False(InAppManager.HasPurchasedNoAds || PlayerPrefs.HasKey("HasPurchasedNoAds"));
 		Assert.Equal(0, PlayerPrefs.GetInt("idleballs_total_currency"));

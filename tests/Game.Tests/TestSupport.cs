@@ -22,6 +22,7 @@ public abstract class EngineTest : IDisposable
         Set(typeof(VoodooSauce), "premium", false);
         InAppManager.HasPurchasedNoAds = false;
         PassiveGeneration.Disabled = false;
+        Set(typeof(InternetManager), "OnInternetConnect", null); // no listener left by an earlier test's store
         // As at a launch: Preload's DebugManager has made the debug managers, and the statics the debug menu sets hold their defaults.
         DebugManager.BallsManager = new DebugBallsManager();
         DebugManager.BlocksManager = new DebugBlocksManager();
@@ -118,6 +119,7 @@ public abstract class SceneTest : EngineTest
     protected Player Launch(float seconds = 1.5f)
     {
         Scenes.Register();
+        BlockSpawner.blockRadius = 0; // as in a new process, before BlockSpawner.Start sets it
         Engine.LoadScene(0);
         player.Run(seconds);
         return player;
