@@ -48,16 +48,27 @@ public class Ball : MonoBehaviour
 
     void OnEnable()
     {
-        // The debug menu's ball settings reach the balls in play; destroyed balls drop off.
+        // The debug menu's ball settings reach the balls in play; destroyed balls drop off. A ball
+        // enabled later takes the chosen sprite and gravity. Without Preload there is no menu.
+        if (DebugManager.BallsManager == null)
+        {
+            return;
+        }
         DebugManager.BallsManager.OnSpriteChange += SetSprite;
         DebugManager.BallsManager.OnColorChange += SetColor;
         DebugManager.BallsManager.OnGravityChange += SetGravity;
         DebugManager.BallsManager.OnTrailChange += SetTrail;
         DebugManager.BallsManager.OnScaleChange += SetScale;
+        SetSprite(DebugManager.BallsManager.GetCurrentSprite());
+        SetGravity(DebugManager.BallsManager.GetGravity());
     }
 
     void OnDisable()
     {
+        if (DebugManager.BallsManager == null)
+        {
+            return;
+        }
         DebugManager.BallsManager.OnSpriteChange -= SetSprite;
         DebugManager.BallsManager.OnColorChange -= SetColor;
         DebugManager.BallsManager.OnGravityChange -= SetGravity;
@@ -95,7 +106,13 @@ public class Ball : MonoBehaviour
 
     void SetScale(float scale, bool globalScale)
     {
-        // A global scale is the same for every ball; otherwise it multiplies the ball's own.
+        // A global scale is the same for every ball; otherwise it multiplies the ball's own. A
+        // non-positive value (the slider starts at 0) gives back the ball's own, as for blocks.
+        if (scale <= 0f)
+        {
+            ResetScale();
+            return;
+        }
         transform.localScale = Vector3.one * scale * (globalScale ? 1f : defaultScale);
     }
 

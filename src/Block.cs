@@ -70,6 +70,11 @@ public class Block : MonoBehaviour
         // static fever events and the debug menu's events. A new block takes the chosen sprite.
         TapManager.OnTapFeverStart += StartFever;
         TapManager.OnTapFeverEnd += StopFever;
+        // Without Preload (the scene opened on its own) there is no debug menu yet.
+        if (DebugManager.BlocksManager == null)
+        {
+            return;
+        }
         DebugManager.BlocksManager.OnDebugChange += UpdateUI;
         DebugManager.BlocksManager.OnSpriteChange += SetSprite;
         SetSprite(DebugManager.BlocksManager.GetCurrentSprite());
@@ -79,6 +84,10 @@ public class Block : MonoBehaviour
     {
         TapManager.OnTapFeverStart -= StartFever;
         TapManager.OnTapFeverEnd -= StopFever;
+        if (DebugManager.BlocksManager == null)
+        {
+            return;
+        }
         DebugManager.BlocksManager.OnDebugChange -= UpdateUI;
         DebugManager.BlocksManager.OnSpriteChange -= SetSprite;
     }

@@ -218,8 +218,11 @@ public class Booster : MonoBehaviour {
         totalDuration = data.BoosterTotalDuration;
         System.DateTime.TryParse(data.BoosterStartedTime, out startedTime);
 
-        // Set initial state, if there is anything left, it will be restarted later
+        // Set initial state, if there is anything left, it will be restarted later; one that ran
+        // out while the game was closed runs its end action (revenue back to x1)
         if(GetSecondsRemaining() == 0) {
+            if(isRunning)
+                OnBoosterEnd?.Invoke();
             isRunning = false;
             totalDuration = 0;
         }

@@ -24,16 +24,16 @@ public class GameManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// Tap and ball UI are built before boosters load and score/level load after, in this fixed
-    /// order.
+    /// Tap and ball UI are built, then the score, whose saved revenue multiplier the boosters'
+    /// start or end actions then set, then the level, in this fixed order.
     /// </summary>
     private void Start() {
         TapManager.Instance.LoadDataAndCreateUI(UpgradeUIPrefab, UpgradeParent);
         BallsManager.Instance.LoadDataAndCreateUI(UpgradeUIPrefab, CrossPromoInlinePrefab, UpgradeParent);
 
+        ScoreManager.Instance.LoadData();
         BoosterManager.Instance.LoadData();
 
-        ScoreManager.Instance.LoadData();
         LevelSystem.Instance.LoadData();
 
         PassiveGeneration.Instance.DisplayReward(true);

@@ -30,7 +30,8 @@ public class ScoreManager : MonoBehaviour
         }
         set
         {
-            Instance.useTempScore = value;
+            // An A/B group applied in Preload finds no ScoreManager yet; the scene's own setting stands.
+            if (Instance) Instance.useTempScore = value;
         }
     }
 

@@ -176,20 +176,25 @@ public class DebugMenuTests : SceneTest
 		Assert.All(Running(), b => Assert.Equal(5f, b.GetComponent<Rigidbody2D>().velocity.magnitude, 1));
 		Ball[] balls = UnityEngine.Object.FindObjectsOfType<Ball>();
 
-		PickSprite(3);
-		Assert.All(balls, b => Assert.Equal("square", b.GetComponent<SpriteRenderer>().sprite.name));
 		PickSprite(1);
 		Assert.All(balls, b => Assert.Equal("blank", b.GetComponent<SpriteRenderer>().sprite.name));
+		PickSprite(3);
+		Assert.All(balls, b => Assert.Equal("square", b.GetComponent<SpriteRenderer>().sprite.name));
 		Enter("Ball Tint", "FF000080");
 		Assert.All(balls, b => Assert.Equal(Hex("FF000080"), ColorOf(b)));
-		Enter("Scale Multiplier", "2");
-		Assert.All(balls, b => Assert.Equal(0.6f, b.transform.localScale.x, 4));
 		Toggle("Use Global Scale");
+		Assert.All(balls, b => Assert.Equal(0.3f, b.transform.localScale.x, 4));
+		Enter("Scale Multiplier", "2");
 		Assert.All(balls, b => Assert.Equal(2f, b.transform.localScale.x, 4));
+		Toggle("Use Global Scale");
+		Assert.All(balls, b => Assert.Equal(0.6f, b.transform.localScale.x, 4));
 		Toggle("Trails");
 		Assert.All(balls, b => Assert.True(b.GetComponent<TrailRenderer>().enabled));
 		Toggle("Gravity");
 		Assert.All(balls, b => Assert.Equal(1f, b.GetComponent<Rigidbody2D>().gravityScale));
+		Click("Add ball");
+		Ball added = UnityEngine.Object.FindObjectsOfType<Ball>().Except(balls).Single();
+		Assert.Equal(("square", 1f), (added.GetComponent<SpriteRenderer>().sprite.name, added.GetComponent<Rigidbody2D>().gravityScale));
 	}
 
 	[Fact]

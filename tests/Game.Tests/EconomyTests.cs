@@ -167,6 +167,16 @@ public class EconomyTests : SceneTest
 		player.Click("Canvas/BottomBar/BoostersTab");
 		player.Run(0.1f);
 		Assert.Equal(("Boost", "Duration: 30min"), (Text(tapRow + "Watch/Text"), Text(tapRow + "Desc")));
+
+		// One that runs out while the game is closed ends at the next launch.
+		Assert.Null(player.Click("Canvas/BottomBar/Boosters/RevenueBooster/Watch"));
+		player.Run(0.2f);
+		Assert.Equal(2, ScoreManager.Instance.GetRevenueMultiplier());
+		Set(BoosterOf("revenue"), "startedTime", DateTime.Now.AddHours(-3));
+		Engine.Quit();
+		Engine.Reset();
+		Launch(1f);
+		Assert.Equal(1, ScoreManager.Instance.GetRevenueMultiplier());
 	}
 
 	[Fact]

@@ -162,37 +162,29 @@ public class RemainingJobsTests : SceneTest
 	}
 
 	[Fact]
-	public void TheABGroupIsDrawnOnceKeptAndAppliedAndLevelsAreTracked()
+	public void TheABGroupIsDrawnOnceKeptAndAppliedAtLaunchAndLevelsAreTracked()
 	{
-		string OpenDebugMenu()
+		PlayerPrefs.DeleteKey("CurrentABTest");
+		GameAnalyticsSDK.GameAnalytics.DesignEvents.Clear();
+		Launch();
+		string group = PlayerPrefs.GetString("CurrentABTest");
+		Assert.Equal(new[] { "AB Test:" + group }, GameAnalyticsSDK.GameAnalytics.DesignEvents);
+		VoodooSauce.TrackedEvents.Clear();
+		ClearLevel();
+		Assert.Equal(("Level Achieved", 1), (VoodooSauce.TrackedEvents.Single().Name, (int)VoodooSauce.TrackedEvents.Single().Properties["Level Number"]));
+
+		Relaunch();
+		Assert.Equal(group, PlayerPrefs.GetString("CurrentABTest"));
+		Assert.Single(GameAnalyticsSDK.GameAnalytics.DesignEvents);
+
+		foreach (string stored in new[] { "Menus", "Control" })
 		{
-			Set(typeof(MixpanelManager), "_instance", null);
-			player.Click("Canvas/DebugButton");
-			player.Run(0.1f);
-			return PlayerPrefs.GetString("CurrentABTest");
-		}
-		try
-		{
-			Launch();
-			VoodooSauce.TrackedEvents.Clear();
-			ClearLevel();
-			Assert.Equal(("Level Achieved", 1), (VoodooSauce.TrackedEvents.Single().Name, (int)VoodooSauce.TrackedEvents.Single().Properties["Level Number"]));
-
-			GameAnalyticsSDK.GameAnalytics.DesignEvents.Clear();
-			string group = OpenDebugMenu();
-			Assert.Equal(new[] { "AB Test:" + group }, GameAnalyticsSDK.GameAnalytics.DesignEvents);
-			Assert.Equal((group == "Menus" ? 2 : 1, group != "Menus"), (Misc.Preload.currentSceneBuildIndex, ScoreManager.UseTempScore));
-
+			PlayerPrefs.SetString("CurrentABTest", stored);
+			mixpanel.Mixpanel.Calls.Clear();
 			Relaunch();
-			Assert.Equal(group, OpenDebugMenu());
-			Assert.Single(GameAnalyticsSDK.GameAnalytics.DesignEvents);
-
-			PlayerPrefs.SetString("CurrentABTest", "Menus");
-			Relaunch();
-			OpenDebugMenu();
-			Assert.Equal((2, false), (Misc.Preload.currentSceneBuildIndex, ScoreManager.UseTempScore));
+			Assert.Equal((stored == "Menus" ? 2 : 1, stored == "Control"), (UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex, ScoreManager.UseTempScore));
+			Assert.Contains("Track App launched", mixpanel.Mixpanel.Calls);
 		}
-		finally { Misc.Preload.currentSceneBuildIndex = 1; }
 	}
 
 	[Fact]

@@ -12,11 +12,6 @@ public class ServiceTests : EngineTest
 {
     const string NoAdsId = "com.voodoo.idleballs.iap.noads";
 
-    public ServiceTests()
-    {
-        PlayerPrefs.SetString("CurrentABTest", "No tracking");
-    }
-
     /// <summary>The game-wide services the store and ad paths report to, and the shop that receives currency.</summary>
     static void Services()
     {

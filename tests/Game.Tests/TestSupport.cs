@@ -22,9 +22,11 @@ public abstract class EngineTest : IDisposable
         Set(typeof(VoodooSauce), "premium", false);
         InAppManager.HasPurchasedNoAds = false;
         PassiveGeneration.Disabled = false;
-        // As at a launch: Preload's DebugManager has made the debug managers, and the statics the debug menu sets hold their defaults.
-        DebugManager.BallsManager = new DebugBallsManager();
-        DebugManager.BlocksManager = new DebugBlocksManager();
+        // As at a launch: no debug managers until Preload's DebugManager wakes, the statics the debug menu sets hold their defaults,
+        // and the player is in the group most are drawn into (scene 1, no tracking).
+        DebugManager.BallsManager = null;
+        DebugManager.BlocksManager = null;
+        PlayerPrefs.SetString("CurrentABTest", "No tracking");
         Block.useGradient = Block.FlipperMode = false;
         Block.overrideColor = Color.white;
         LevelSystem.MinBlocksCount = LevelSystem.MaxBlocksCount = 15;
@@ -117,6 +119,8 @@ public abstract class SceneTest : EngineTest
 
     protected Player Launch(float seconds = 1.5f)
     {
+        // A launch is a new process: Preload builds MixpanelManager again from the stored group.
+        Set(typeof(MixpanelManager), "_instance", null);
         Scenes.Register();
         Engine.LoadScene(0);
         player.Run(seconds);
