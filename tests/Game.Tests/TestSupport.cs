@@ -23,9 +23,11 @@ public abstract class EngineTest : IDisposable
         InAppManager.HasPurchasedNoAds = false;
         PassiveGeneration.Disabled = false;
         Set(typeof(InternetManager), "OnInternetConnect", null); // no listener left by an earlier test's store
-        // As at a launch: Preload's DebugManager has made the debug managers, and the statics the debug menu sets hold their defaults.
-        DebugManager.BallsManager = new DebugBallsManager();
-        DebugManager.BlocksManager = new DebugBlocksManager();
+        // As at a launch: no debug managers until Preload's DebugManager wakes, the statics the debug menu sets hold their defaults,
+        // and the player is in the group most are drawn into (scene 1, no tracking).
+        DebugManager.BallsManager = null;
+        DebugManager.BlocksManager = null;
+        PlayerPrefs.SetString("CurrentABTest", "No tracking");
         Block.useGradient = Block.FlipperMode = false;
         Block.overrideColor = Color.white;
         LevelSystem.MinBlocksCount = LevelSystem.MaxBlocksCount = 15;
@@ -118,6 +120,8 @@ public abstract class SceneTest : EngineTest
 
     protected Player Launch(float seconds = 1.5f)
     {
+        // A launch is a new process: Preload builds MixpanelManager again from the stored group.
+        Set(typeof(MixpanelManager), "_instance", null);
         Scenes.Register();
         BlockSpawner.blockRadius = 0; // as in a new process, before BlockSpawner.Start sets it
         Engine.LoadScene(0);
