@@ -1,37 +1,11 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
 [Collection("Engine")]
 public class PhysicsTests : EngineTest
 {
-    [Fact]
-    public void BallBouncesOffABlockDealingItsValueAtItsUpgradeSpeed()
-    {
-        Block block = null;
-        Ball ball = null;
-        Engine.Build(() =>
-        {
-            block = NewBlock(new Vector3(0, 1));
-            ball = New<Ball>();
-            ball.transform.position = new Vector3(-2, 1);
-            ball.gameObject.AddComponent<SpriteRenderer>();
-            ball.gameObject.AddComponent<Rigidbody2D>();
-            ball.gameObject.AddComponent<CircleCollider2D>();
-            ball.gameObject.AddComponent<BallTracker>();
-            ball.Upgrade = new Upgrade { data = Data(baseValue: 3, speed: 5) };
-        });
-        ball.Upgrade.SetLevel(0);
-        block.SetMaximumLife(10);
-        block.SetLife(10);
-        Rigidbody2D body = ball.GetComponent<Rigidbody2D>();
-        body.velocity = new Vector2(8, 0);
-        Step(1f);
-        Assert.Equal(7, block.GetLife());
-        Assert.True(body.velocity.x < 0);
-        Assert.Equal(5f, body.velocity.magnitude, 3);
-    }
-
     [Fact]
     public void DamageIsCappedAndABlockUnderOneLifeBurstsLeavingItsParticles()
     {
@@ -137,5 +111,52 @@ public class PhysicsTests : EngineTest
         int count = times.Count;
         Step(1f, 0.01f);
         Assert.Equal(count, times.Count);
+    }
+}
+
+/// <summary>Rules job 3 rests on, in the host's scene: the tracker's speed and unsticking, the prestige ball's splash.</summary>
+[Collection("Engine")]
+public class BallRuleTests : SceneTest
+{
+    static Ball BallOf(string id) => Object.FindObjectsOfType<Ball>().Single(b => b.Upgrade.data.Id == id);
+
+    [Fact]
+    public void TheTrackerHoldsABallAtItsSpeedAndRelaunchesAStoppedOneFromTheCentre()
+    {
+        Launch();
+        player.Click(Rows + "UpgradeRow(Clone)#2/Buy");
+        player.Run(0.5f);
+        Rigidbody2D body = BallOf("ball1").GetComponent<Rigidbody2D>();
+        body.velocity = new Vector2(8, 0);
+        Engine.Frame(0.02f);
+        Assert.Equal(5f, body.velocity.magnitude, 3);
+
+        body.transform.position = new Vector3(2.5f, -1.5f);
+        body.velocity = Vector2.zero;
+        Engine.Frame(0.02f);
+        Assert.Equal(5f, body.velocity.magnitude, 3);
+        // Moved to (0, 1.4) before the physics step, which may push it out of a block there.
+        Assert.InRange(Vector2.Distance(body.transform.position, new Vector2(0, 1.4f)), 0f, 1.3f);
+    }
+
+    [Fact]
+    public void APrestigeBallSplashesTheOtherBlocksLessWithDistance()
+    {
+        Launch();
+        Ball ball = BallOf("prestige1");
+        ball.Upgrade.SetLevel(0);
+        Block[] blocks = Blocks();
+        foreach (Block block in blocks)
+        {
+            block.SetMaximumLife(1000);
+            block.SetLife(1000);
+        }
+        Vector3 at = blocks[0].transform.position;
+        ball.transform.position = at;
+        blocks[1].transform.position = at + new Vector3(2.5f, 0);
+        blocks[2].transform.position = at + new Vector3(0, 6);
+        ball.OnBlockHit(blocks[0], 0);
+        Assert.Equal(1000 - ball.Upgrade.GetCurrentValue() / 4, blocks[1].GetLife(), 3);
+        Assert.Equal((1000.0, 1000.0), (blocks[0].GetLife(), blocks[2].GetLife()));
     }
 }

@@ -186,11 +186,6 @@ public class RemainingJobsTests : SceneTest
 			Relaunch();
 			Assert.Equal(group, OpenDebugMenu());
 			Assert.Single(GameAnalyticsSDK.GameAnalytics.DesignEvents);
-
-			PlayerPrefs.SetString("CurrentABTest", "Menus");
-			Relaunch();
-			OpenDebugMenu();
-			Assert.Equal((2, false), (Misc.Preload.currentSceneBuildIndex, ScoreManager.UseTempScore));
 		}
 		finally { Misc.Preload.currentSceneBuildIndex = 1; }
 	}

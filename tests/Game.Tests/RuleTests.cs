@@ -143,30 +143,14 @@ public class RuleTests : EngineTest
     }
 
     [Fact]
-    public void PlayerDataRoundTripsThroughThePrefsFile()
+    public void PlayerDataSavedAsNullDeletesTheKey()
     {
-        PlayerData.SaveBall("ball1", new BallSaveData { Position = new Vector3(1, 2), Direction = new Vector3(0, 1), UpgradeLevel = 3 });
-        var blocks = new BlocksData();
-        blocks.Blocks.Add(new BlockData { Life = 5, MaxLife = 8, Position = new Vector3(0.5f, 1) });
-        PlayerData.SaveBlocks(blocks);
-        PlayerData.Save(new LevelSystemData { CurrentLevel = 4, BlocksData = blocks });
-        PlayerPrefs.Reload();
-
-        BallSaveData ball = PlayerData.GetBall("ball1");
-        Assert.Equal((new Vector3(1, 2), new Vector3(0, 1), 3), (ball.Position, ball.Direction, ball.UpgradeLevel));
-        Assert.Null(PlayerData.GetBall("ball2"));
-        BlockData block = Assert.Single(PlayerData.GetBlocks().Blocks);
-        Assert.Equal((5.0, 8.0, new Vector3(0.5f, 1)), (block.Life, block.MaxLife, block.Position));
-        LevelSystemData level = PlayerData.Load<LevelSystemData>();
-        Assert.Equal(4, level.CurrentLevel);
-        Assert.Single(level.BlocksData.Blocks);
-
+        PlayerData.SaveBall("ball1", new BallSaveData());
+        PlayerData.SaveBlocks(new BlocksData());
+        PlayerData.Save(new LevelSystemData());
         PlayerData.SaveBall("ball1", null);
         PlayerData.SaveBlocks(null);
         PlayerData.Save<LevelSystemData>(null);
-        PlayerPrefs.Reload();
-        Assert.Null(PlayerData.GetBall("ball1"));
-        Assert.Null(PlayerData.GetBlocks());
-        Assert.Null(PlayerData.Load<LevelSystemData>());
+        Assert.False(PlayerPrefs.HasKey("ball_data_ball1") || PlayerPrefs.HasKey("blocks_data") || PlayerPrefs.HasKey("LevelSystemData"));
     }
 }

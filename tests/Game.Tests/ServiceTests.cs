@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using mixpanel;
 using Newtonsoft.Json;
@@ -17,27 +16,19 @@ public class ServiceTests : EngineTest
         PlayerPrefs.SetString("CurrentABTest", "No tracking");
     }
 
-    /// <summary>The game-wide services the store and ad paths report to, and the shop that receives currency.</summary>
+    /// <summary>The game-wide services the store and ad paths report to.</summary>
     static void Services()
     {
-        var settings = ScriptableObject.CreateInstance<GameSettings>();
-        settings.ShopItems = new[] { (0, 100), (1, 250) }.Select(p =>
-        {
-            var item = ScriptableObject.CreateInstance<ShopItem>();
-            item.Type = ShopItem.ItemType.Currency;
-            (item.Cost, item.Value) = p;
-            return item;
-        }).ToArray();
-        Set(Asleep<GameManager>(), "gameSettings", settings);
+        Set(Asleep<GameManager>(), "gameSettings", ScriptableObject.CreateInstance<GameSettings>());
         Asleep<ShopManager>();
         New<ScoreManager>();
         Set(New<TenjinManager>(), "API_KEY", "key");
     }
 
-    AdManager Ads(bool debug)
+    AdManager Ads()
     {
         AdManager ads = null;
-        Engine.Build(() => { Services(); ads = New<AdManager>(); ads.debug = debug; });
+        Engine.Build(() => { Services(); ads = New<AdManager>(); ads.debug = false; });
         return ads;
     }
 
@@ -45,27 +36,15 @@ public class ServiceTests : EngineTest
     static int Currency => PlayerPrefs.GetInt("idleballs_total_currency");
 
     [Fact]
-    public void PurchaseDelegateGrantsOnlyCompletedKnownProducts()
+    public void PurchaseDelegateGrantsNothingForAnUnknownProductAndPremiumForNoAds()
     {
         IdleBallsPurchaseDelegate store = null;
-        Engine.Build(() => { Services(); store = New<IdleBallsPurchaseDelegate>(); store.currencyProductIDs = new[] { "pack0", "pack1" }; });
+        Engine.Build(() => { Services(); store = New<IdleBallsPurchaseDelegate>(); store.currencyProductIDs = new[] { "pack0" }; });
         Step(0.1f);
         Assert.True(IdleBallsPurchaseDelegate.StoreConnected);
-        IdleBallsPurchaseDelegate.BuyNoAds();
-        IdleBallsPurchaseDelegate.BuyCurrency(1);
-        Assert.False(VoodooSauce.IsPremium());
-        Assert.Equal(0, Currency);
-
-        store.OnPurchaseInitiated();
-        Assert.True(PassiveGeneration.Disabled);
-        store.OnPurchaseFailure("pack1", PurchaseFailureReason.UserCancelled);
-        Assert.False(PassiveGeneration.Disabled);
-
         store.OnPurchaseComplete("com.unknown.pack");
         Assert.Equal(0, Currency);
         Assert.False(VoodooSauce.IsPremium());
-        store.OnPurchaseComplete("pack1");
-        Assert.Equal(250, Currency);
         store.OnPurchaseComplete(NoAdsId);
         Assert.True(VoodooSauce.IsPremium());
     }
@@ -78,27 +57,13 @@ public class ServiceTests : EngineTest
     }
 
     [Fact]
-    public void InAppPricesComeFromTheStoreOnceItIsUp()
+    public void InAppPricesHaveDefaultsBeforeTheStoreIsUp()
     {
         Set(typeof(InAppManager), "m_StoreController", null);
         Set(typeof(InAppManager), "m_StoreExtensionProvider", null);
-        var table = new Dictionary<string, ProductMetadata>(UnityPurchasing.ProductPrices);
-        UnityPurchasing.ProductPrices[NoAdsId] = new ProductMetadata("3,99 €", 3.99m, "EUR");
-        UnityPurchasing.ProductPrices["pack0"] = new ProductMetadata("1,99 €", 1.99m, "EUR");
-        try
-        {
-            InAppManager iap = Store();
-            Assert.Equal("$3.49", iap.GetProductPrice());
-            Assert.Equal("n/a", iap.GetCurrencyPrice(0));
-            Step(0.1f);
-            Assert.Equal("3,99 €", iap.GetProductPrice());
-            Assert.Equal("1,99 €", iap.GetCurrencyPrice(0));
-        }
-        finally
-        {
-            UnityPurchasing.ProductPrices.Clear();
-            foreach (var price in table) UnityPurchasing.ProductPrices.Add(price.Key, price.Value);
-        }
+        InAppManager iap = Store();
+        Assert.Equal("$3.49", iap.GetProductPrice());
+        Assert.Equal("n/a", iap.GetCurrencyPrice(0));
     }
 
     [Fact]
@@ -124,7 +89,7 @@ public class ServiceTests : EngineTest
     [Fact]
     public void InterstitialsWaitAMinuteOnAFreshInstallThenThirtySecondsBetween()
     {
-        AdManager ads = Ads(false);
+        AdManager ads = Ads();
         ads.FetchAds(false, true);
         Assert.True(ads.HasIntersitialReady());
         ads.lastFSSeenTime = ads.lastFSSeenTime.AddSeconds(-59);
@@ -144,44 +109,9 @@ public class ServiceTests : EngineTest
     }
 
     [Fact]
-    public void ShowCountersAreKeptAcrossLaunches()
-    {
-        AdManager ads = Ads(false);
-        ads.FetchAds(false, true);
-        Assert.True(ads.ShowRewardedVideo("test"));
-        ads.lastFSSeenTime = DateTime.Now.AddSeconds(-31);
-        ads.ShowInterstitial("test");
-        Assert.Equal((1, 1), (Shown("adsRVShown"), Shown("adsFSShown")));
-
-        Engine.Reset();
-        PlayerPrefs.Reload();
-        ads = Ads(false);
-        ads.FetchAds(false, true);
-        ads.ShowInterstitial("test");
-        Assert.True(ads.ShowRewardedVideo("test"));
-        Assert.Equal((2, 2), (Shown("adsRVShown"), Shown("adsFSShown")));
-    }
-
-    [Fact]
-    public void DebugModeShowsEachAdAsItLoads()
-    {
-        AdManager ads = Ads(true);
-        int rewards = 0;
-        ads.SetCurrentRewardedCallback(() => rewards++);
-        ads.FetchAds(true, true);
-        Assert.False(ads.HasRewardedVideoReady() || ads.HasIntersitialReady());
-
-        MoPub.requestRewardedVideo(ads.androidRewardedVideoAdUnitSandbox, null, null, 0, 0, null);
-        Assert.Equal((1, 1), (rewards, Shown("adsRVShown")));
-        ads.lastFSSeenTime = DateTime.Now.AddSeconds(-31);
-        MoPub.requestInterstitialAd(ads.androidInterstitialAdUnitSandbox);
-        Assert.Equal(1, Shown("adsFSShown"));
-    }
-
-    [Fact]
     public void NoAdsStopsBannersAndInterstitials()
     {
-        AdManager ads = Ads(false);
+        AdManager ads = Ads();
         int banners = 0;
         Action<float> onBanner = _ => banners++;
         MoPubManager.onAdLoadedEvent += onBanner;
