@@ -4,23 +4,16 @@ using System.Collections.Generic;
 
 namespace Unity.Notifications.Android
 {
-    public enum Importance { None, Low, Default, High }
+    public enum Importance { Default }
 
     public class AndroidNotificationChannel
     {
-        public AndroidNotificationChannel(string id, string name, string description, Importance importance)
-        {
-            Id = id; Name = name; Description = description; Importance = importance;
-        }
+        public AndroidNotificationChannel(string id, string name, string description, Importance importance) { Id = id; }
         public string Id { get; set; }
-        public string Name { get; set; }
-        public string Description { get; set; }
-        public Importance Importance { get; set; }
     }
 
     public class AndroidNotification
     {
-        public AndroidNotification() { }
         public AndroidNotification(string title, string text, DateTime fireTime) { Title = title; Text = text; FireTime = fireTime; }
         public string Title { get; set; }
         public string Text { get; set; }
@@ -49,8 +42,6 @@ namespace Unity.Notifications.Android
             return lastId;
         }
 
-        public static void CancelNotification(int id) { Scheduled.RemoveAll(n => n.Id == id); Log("cancelled #" + id); }
         public static void CancelAllScheduledNotifications() { Scheduled.Clear(); Log("cancelled all scheduled"); }
-        public static void CancelAllNotifications() { Scheduled.Clear(); Log("cancelled all"); }
     }
 }

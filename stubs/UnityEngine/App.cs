@@ -69,16 +69,12 @@ namespace UnityEngine
 
     public enum RuntimePlatform { OSXPlayer, IPhonePlayer, Android }
     public enum SystemLanguage { ChineseSimplified, ChineseTraditional, English, French, German, Italian, Japanese, Portuguese, Russian, Spanish, Unknown }
-    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+    public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
     public enum HideFlags { None, DontSave }
-    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+    public enum TextAnchor { LowerRight }
     public enum ForceMode { Acceleration }
 
-    public enum KeyCode
-    {
-        None, Escape, Space, Return, UpArrow, DownArrow, RightArrow, LeftArrow,
-        A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-    }
+    public enum KeyCode { UpArrow, DownArrow }
 
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
     public sealed class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }

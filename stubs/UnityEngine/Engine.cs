@@ -317,28 +317,23 @@ namespace UnityEngine
 		public static float deltaTime { get; internal set; }
 		public static float time { get; internal set; }
 		public static float realtimeSinceStartup { get; internal set; }
-		public static float unscaledDeltaTime { get { return deltaTime; } }
-		public static float fixedDeltaTime { get { return Engine.FixedStep; } }
 		public static int frameCount { get; internal set; }
 	}
 
 	public class YieldInstruction { }
 	public sealed class WaitForSeconds : YieldInstruction { internal readonly float seconds; public WaitForSeconds(float seconds) { this.seconds = seconds; } }
-	public sealed class WaitForEndOfFrame : YieldInstruction { }
 	public class WaitForSecondsRealtime { internal readonly float seconds; public WaitForSecondsRealtime(float time) { seconds = time; } }
-	public abstract class CustomYieldInstruction { public abstract bool keepWaiting { get; } }
 
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal readonly MonoBehaviour owner;
-		internal readonly IEnumerator root;
 		readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
 		internal bool done;
 		object waitFor;
 		float resumeAt;
 		int steppedFrame = -1;
 
-		internal Coroutine(MonoBehaviour owner, IEnumerator routine) { this.owner = owner; root = routine; stack.Push(routine); }
+		internal Coroutine(MonoBehaviour owner, IEnumerator routine) { this.owner = owner; stack.Push(routine); }
 
 		internal void Step()
 		{
@@ -373,7 +368,6 @@ namespace UnityEngine
 				case WaitForSeconds _: return Time.time >= resumeAt;
 				case WaitForSecondsRealtime _: return Time.realtimeSinceStartup >= resumeAt;
 				case Coroutine other: return other.done;
-				case CustomYieldInstruction custom: return !custom.keepWaiting;
 				case null: return true;
 			}
 			PropertyInfo isDone = waitFor.GetType().GetProperty("isDone");
@@ -391,7 +385,7 @@ namespace UnityEngine
 		public static Object[] FindObjectsOfTypeAll(Type type) { return Engine.FindAll(type, true).ToArray(); }
 	}
 
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum TouchPhase { Began, Stationary, Ended, Canceled }
 	public struct Touch
 	{
 		public int fingerId { get; set; }
@@ -417,12 +411,11 @@ namespace UnityEngine
 
 namespace UnityEngine.SceneManagement
 {
-	public enum LoadSceneMode { Single, Additive }
+	public enum LoadSceneMode { Single }
 	public struct Scene
 	{
 		internal Scene(int index) { buildIndex = index; }
 		public int buildIndex { get; }
-		public string name { get { return buildIndex < 0 ? "" : Engine.scenes[buildIndex].name; } }
 	}
 
 	public static class SceneManager
@@ -431,7 +424,6 @@ namespace UnityEngine.SceneManagement
 		public static int sceneCountInBuildSettings { get { return Engine.scenes.Count; } }
 		public static Scene GetActiveScene() { return new Scene(Engine.activeScene); }
 		public static void LoadScene(int sceneBuildIndex) { Engine.requestedScene = sceneBuildIndex; }
-		public static void LoadScene(string sceneName) { LoadScene(Engine.scenes.FindIndex(s => s.name == sceneName)); }
 		internal static void RaiseLoaded(Scene scene) { sceneLoaded?.Invoke(scene, LoadSceneMode.Single); }
 		internal static void ClearListeners() { sceneLoaded = null; }
 	}

@@ -43,7 +43,6 @@ namespace UnityEngine
 	public struct ContactPoint2D
 	{
 		public Vector2 point { get; internal set; }
-		public Vector2 normal { get; internal set; }
 	}
 
 	public class Collision2D
@@ -73,9 +72,9 @@ namespace UnityEngine
 					body.transform.position += (Vector3)(normal * depth);
 					float along = Vector2.Dot(body.velocity, normal);
 					if (along < 0) body.velocity -= 2 * along * normal;
-					var contact = new ContactPoint2D { point = point, normal = normal };
+					var contact = new ContactPoint2D { point = point };
 					Notify(body.gameObject, new Collision2D(other.gameObject, contact));
-					Notify(other.gameObject, new Collision2D(body.gameObject, new ContactPoint2D { point = point, normal = -normal }));
+					Notify(other.gameObject, new Collision2D(body.gameObject, contact));
 				}
 			}
 		}

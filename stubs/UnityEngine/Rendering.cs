@@ -85,12 +85,9 @@ namespace UnityEngine
 
         public struct MinMaxGradient
         {
-            public MinMaxGradient(Gradient gradient) { this.gradient = gradient; color = default; }
-            public MinMaxGradient(Color color) { this.color = color; gradient = null; }
-            public Color color { get; set; }
+            public MinMaxGradient(Gradient gradient) { this.gradient = gradient; }
             public Gradient gradient { get; set; }
             public static implicit operator MinMaxGradient(Gradient gradient) => new MinMaxGradient(gradient);
-            public static implicit operator MinMaxGradient(Color color) => new MinMaxGradient(color);
         }
     }
 

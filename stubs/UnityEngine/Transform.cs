@@ -30,7 +30,6 @@ namespace UnityEngine
 			get { return Quaternion.Euler(0f, 0f, WorldAngle); }
 			set { localAngle = value.eulerAngles.z - (parentTransform == null ? 0f : parentTransform.WorldAngle); }
 		}
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 		public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
 		public Vector3 lossyScale
 		{
@@ -66,7 +65,6 @@ namespace UnityEngine
 			get { return Turn(Vector3.right, WorldAngle); }
 			set { rotation = Quaternion.Euler(0f, 0f, Mathf.Atan2(value.y, value.x) * Mathf.Rad2Deg); }
 		}
-		public Vector3 up { get { return Turn(Vector3.up, WorldAngle); } }
 
 		public Transform parent { get { return parentTransform; } set { SetParent(value, true); } }
 		public Transform root { get { return parentTransform == null ? this : parentTransform.root; } }
@@ -81,7 +79,6 @@ namespace UnityEngine
 			list.Remove(this);
 			list.Insert(Mathf.Clamp(index, 0, list.Count), this);
 		}
-		public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
 		public Transform Find(string n)
 		{
 			foreach (Transform child in children) if (child.name == n) return child;
@@ -116,7 +113,6 @@ namespace UnityEngine
 			get { return localPosition; }
 			set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
 		}
-		public Rect rect { get { return new Rect(-sizeDelta.x / 2, -sizeDelta.y / 2, sizeDelta.x, sizeDelta.y); } }
 		public void GetWorldCorners(Vector3[] fourCornersArray)
 		{
 			Vector3 s = lossyScale, c = position;

@@ -9,7 +9,6 @@ public static class VoodooSauce
     public static readonly Dictionary<string, string> ProductPrices = new Dictionary<string, string>();
     public static readonly List<AssetModel> CrossPromoAssets = new List<AssetModel>();
     public static readonly List<(string Name, Dictionary<string, object> Properties)> TrackedEvents = new List<(string, Dictionary<string, object>)>();
-    public static readonly List<string> TenjinEvents = new List<string>();
 
     static IPurchaseDelegate purchaseDelegate;
     static bool premium;
@@ -81,7 +80,6 @@ public static class VoodooSauce
 
     public static void TrackTenjinCustomEvent(string eventName)
     {
-        TenjinEvents.Add(eventName);
         Log("Tenjin event " + eventName);
     }
 

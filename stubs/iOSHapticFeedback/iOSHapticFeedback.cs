@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 public class iOSHapticFeedback
 {
-    public enum iOSFeedbackType { SelectionChange, ImpactLight, ImpactMedium, ImpactHeavy, Success, Warning, Failure }
+    public enum iOSFeedbackType { ImpactLight, ImpactHeavy }
 
     public static iOSHapticFeedback Instance { get; } = new iOSHapticFeedback();
 
