@@ -28,7 +28,7 @@ namespace DG.Tweening
 
         internal abstract void Setup();
         internal abstract void Apply(float eased);
-        internal virtual bool Dead => target is not null && !target;
+        internal virtual bool Dead => !ReferenceEquals(target, null) && !target;
         internal float Length => duration * Math.Max(loops, 1);
 
         internal void Goto(float fraction)

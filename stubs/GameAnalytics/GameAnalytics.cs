@@ -1,4 +1,4 @@
-// Stand-in for the GameAnalytics SDK: design events are kept in a list and logged.
+// Stands in for the GameAnalytics SDK: design events are kept in a list and logged.
 using System;
 using System.Collections.Generic;
 

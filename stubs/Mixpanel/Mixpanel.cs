@@ -1,4 +1,4 @@
-// Stand-in for the Mixpanel SDK (namespace mixpanel): calls are kept in a list and logged.
+// Stands in for the Mixpanel SDK (namespace mixpanel): calls are kept in a list and logged.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -40,7 +40,11 @@ namespace mixpanel
         public Value this[string key]
         {
             get { return properties != null && properties.TryGetValue(key, out var v) ? v : null; }
-            set { (properties ??= new Dictionary<string, Value>())[key] = value; }
+            set
+            {
+                if (properties == null) properties = new Dictionary<string, Value>();
+                properties[key] = value;
+            }
         }
 
         public override string ToString()

@@ -1,4 +1,4 @@
-// Stand-in for the MoPub ads SDK: requested units load at once, shown units raise MoPubManager's events.
+// Stands in for the MoPub ads SDK: requested units load at once, shown units raise MoPubManager's events.
 using System;
 using System.Collections.Generic;
 

@@ -1,4 +1,4 @@
-// Stand-in for MoPub's event hub: both event families the game subscribes to, raised in pairs.
+// Stands in for MoPub's event hub: both event families the game subscribes to, raised in pairs.
 using System;
 
 public class MoPubManager

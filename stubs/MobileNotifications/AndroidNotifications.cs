@@ -1,4 +1,4 @@
-// Stand-in for Unity Mobile Notifications on Android (Unity.Notifications.Android): scheduled notifications are kept in a list.
+// Stands in for Unity Mobile Notifications on Android (Unity.Notifications.Android): scheduled notifications are kept in a list.
 using System;
 using System.Collections.Generic;
 

@@ -1,4 +1,4 @@
-// Stand-in for the Tenjin attribution SDK: calls are kept in a list and logged.
+// Stands in for the Tenjin attribution SDK: calls are kept in a list and logged.
 using System;
 using System.Collections.Generic;
 

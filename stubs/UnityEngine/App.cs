@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's application, device and logging types, its enums and attributes, and WWW (no network).
+// Stands in for UnityEngine's application, device and logging types, its enums and attributes, and WWW (no network).
 using System;
 
 namespace UnityEngine

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's object model: Object, GameObject, Component, Behaviour, MonoBehaviour, ScriptableObject.
+// Stands in for UnityEngine's object model: Object, GameObject, Component, Behaviour, MonoBehaviour, ScriptableObject.
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's PlayerPrefs (one JSON file at $PLAYERPREFS_PATH) and JsonUtility (Newtonsoft.Json, fields only).
+// Stands in for UnityEngine's PlayerPrefs (one JSON file at $PLAYERPREFS_PATH) and JsonUtility (Newtonsoft.Json, fields only).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -23,8 +23,10 @@ namespace UnityEngine
                 path = Environment.GetEnvironmentVariable("PLAYERPREFS_PATH");
                 if (string.IsNullOrEmpty(path)) path = "playerprefs.json";
                 if (!File.Exists(path)) return prefs = new JObject();
-                using var reader = new JsonTextReader(new StringReader(File.ReadAllText(path))) { DateParseHandling = DateParseHandling.None };
-                return prefs = JObject.Load(reader);
+                using (var reader = new JsonTextReader(new StringReader(File.ReadAllText(path))) { DateParseHandling = DateParseHandling.None })
+                {
+                    return prefs = JObject.Load(reader);
+                }
             }
         }
 
@@ -39,8 +41,8 @@ namespace UnityEngine
         }
 
         public static bool HasKey(string k) => Prefs.ContainsKey(k);
-        public static int GetInt(string k, int d = 0) => Prefs[k] is JValue { Type: JTokenType.Integer } v ? (int)v : d;
-        public static string GetString(string k, string d = "") => Prefs[k] is JValue { Type: JTokenType.String } v ? (string)v : d;
+        public static int GetInt(string k, int d = 0) => Prefs[k] is JValue v && v.Type == JTokenType.Integer ? (int)v : d;
+        public static string GetString(string k, string d = "") => Prefs[k] is JValue v && v.Type == JTokenType.String ? (string)v : d;
         public static void SetInt(string k, int v) => Set(k, v);
         public static void SetString(string k, string v) => Set(k, v);
 

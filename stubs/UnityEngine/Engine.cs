@@ -1,4 +1,4 @@
-// Stand-in for the Unity player loop: the one host-facing class (build list, resources, frames, input, pause and quit) and its lifecycle, Instantiate and destruction rules.
+// Stands in for the Unity player loop: the one host-facing class (build list, resources, frames, input, pause and quit) and its lifecycle, Instantiate and destruction rules.
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.EventSystems: the pointer handler interfaces and their event data.
+// Stands in for UnityEngine.EventSystems: the pointer handler interfaces and their event data.
 namespace UnityEngine.EventSystems
 {
     public interface IPointerDownHandler { void OnPointerDown(PointerEventData eventData); }

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Events: UnityAction delegates and UnityEvent with runtime listeners.
+// Stands in for UnityEngine.Events: UnityAction delegates and UnityEvent with runtime listeners.
 using System;
 using System.Collections.Generic;
 

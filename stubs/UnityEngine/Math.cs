@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's math types (Vector2/3, Quaternion, Color, Mathf, Random, Bounds, Rect, ColorUtility, Gradient).
+// Stands in for UnityEngine's math types (Vector2/3, Quaternion, Color, Mathf, Random, Bounds, Rect, ColorUtility, Gradient).
 using System;
 using System.Globalization;
 using System.Linq;

@@ -1,4 +1,4 @@
-// Stand-in for Unity's 2D physics: moving circles against still circles and boxes, pushed out, reflected, with OnCollisionEnter2D on both sides.
+// Stands in for Unity's 2D physics: moving circles against still circles and boxes, pushed out, reflected, with OnCollisionEnter2D on both sides.
 using System.Collections.Generic;
 using System.Linq;
 

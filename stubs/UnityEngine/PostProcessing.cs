@@ -1,4 +1,4 @@
-// Stand-in for Unity's Post Processing Stack (v1): the behaviour and GraphicsUtils.Destroy.
+// Stands in for Unity's Post Processing Stack (v1): the behaviour and GraphicsUtils.Destroy.
 namespace UnityEngine.PostProcessing
 {
     public class PostProcessingBehaviour : MonoBehaviour { }

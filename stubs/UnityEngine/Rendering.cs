@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's rendering, audio and camera types: they keep the values set on them and draw nothing.
+// Stands in for UnityEngine's rendering, audio and camera types: they keep the values set on them and draw nothing.
 using System.Collections.Generic;
 
 namespace UnityEngine

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's Transform and RectTransform: the hierarchy and 2D placement (rotation about z only), no layout engine.
+// Stands in for UnityEngine's Transform and RectTransform: the hierarchy and 2D placement (rotation about z only), no layout engine.
 using System.Collections;
 using System.Collections.Generic;
 

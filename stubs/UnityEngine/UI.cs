@@ -1,4 +1,4 @@
-// Stand-in for Unity UI (UnityEngine.UI) components and CanvasGroup: values and events, no drawing or layout.
+// Stands in for Unity UI (UnityEngine.UI) components and CanvasGroup: values and events, no drawing or layout.
 using System;
 using UnityEngine.Events;
 

@@ -1,4 +1,4 @@
-// Stand-in for VoodooSauce's purchase callback interface, implemented by the game.
+// Stands in for VoodooSauce's purchase callback interface, implemented by the game.
 using UnityEngine.Purchasing;
 
 public interface IPurchaseDelegate

@@ -1,4 +1,4 @@
-// Stand-in for VoodooSauce's GDPR helper and cross-promo models.
+// Stands in for VoodooSauce's GDPR helper and cross-promo models.
 namespace Voodoo.Sauce.Internal.GDPR
 {
     public static class VoodooGDPR

@@ -1,4 +1,4 @@
-// Stand-in for the VoodooSauce SDK facade: ads through MoPubManager's events, a store that never takes payment, analytics kept in lists.
+// Stands in for the VoodooSauce SDK facade: ads through MoPubManager's events, a store that never takes payment, analytics kept in lists.
 using System;
 using System.Collections.Generic;
 using UnityEngine.Purchasing;

@@ -1,4 +1,4 @@
-// Stand-in for the iOSHapticFeedback plugin: each trigger is kept and logged.
+// Stands in for the iOSHapticFeedback plugin: each trigger is kept and logged.
 using System;
 using System.Collections.Generic;
 

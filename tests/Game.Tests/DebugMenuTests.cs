@@ -60,7 +60,7 @@ public class DebugMenuTests : SceneTest
 		Assert.Equal(1, PlayerPrefs.GetInt("adsRVShown"));
 
 		Click("< Back", "Notifications", "Test notification in 5s");
-		Assert.Contains(AndroidNotificationCenter.Scheduled, n => n.Text.Contains("123k") && (n.FireTime - DateTime.Now).TotalSeconds is > 0 and <= 5);
+		Assert.Contains(AndroidNotificationCenter.Scheduled, n => n.Text.Contains("123k") && n.FireTime > DateTime.Now && n.FireTime <= DateTime.Now.AddSeconds(5));
 
 		Click("< Back", "UI");
 		Assert.Null(Player.Find("Canvas/GameScreen/BigGauge"));

@@ -1,4 +1,4 @@
-// Stand-in for Unity IAP (UnityEngine.Purchasing): initializes with the host's prices and declines every purchase.
+// Stands in for Unity IAP (UnityEngine.Purchasing): initializes with the host's prices and declines every purchase.
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,4 +1,4 @@
-// Stand-in for Unity IAP receipt validation (UnityEngine.Purchasing.Security): no key data, every receipt refused.
+// Stands in for Unity IAP receipt validation (UnityEngine.Purchasing.Security): no key data, every receipt refused.
 using System;
 
 namespace UnityEngine.Purchasing.Security
