@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's rendering, audio and camera types: they keep the values set on them and draw nothing.
+// Stands in for UnityEngine's rendering, audio and camera types: they keep the values set on them and draw nothing.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -85,12 +85,9 @@ namespace UnityEngine
 
         public struct MinMaxGradient
         {
-            public MinMaxGradient(Gradient gradient) { this.gradient = gradient; color = default; }
-            public MinMaxGradient(Color color) { this.color = color; gradient = null; }
-            public Color color { get; set; }
+            public MinMaxGradient(Gradient gradient) { this.gradient = gradient; }
             public Gradient gradient { get; set; }
             public static implicit operator MinMaxGradient(Gradient gradient) => new MinMaxGradient(gradient);
-            public static implicit operator MinMaxGradient(Color color) => new MinMaxGradient(color);
         }
     }
 

@@ -1,10 +1,10 @@
-// Stand-in for the iOSHapticFeedback plugin: each trigger is kept and logged.
+// Stands in for the iOSHapticFeedback plugin: each trigger is kept and logged.
 using System;
 using System.Collections.Generic;
 
 public class iOSHapticFeedback
 {
-    public enum iOSFeedbackType { SelectionChange, ImpactLight, ImpactMedium, ImpactHeavy, Success, Warning, Failure }
+    public enum iOSFeedbackType { ImpactLight, ImpactHeavy }
 
     public static iOSHapticFeedback Instance { get; } = new iOSHapticFeedback();
 
