@@ -237,7 +237,7 @@ public class RemainingJobsTests : SceneTest
 		Assert.Contains("(60 fps)", player.Show());
 
 		const string Promo = Rows + "CrossPromoRow(Clone)/Game";
-		Assert.Equal("Stack Tower", Text(Promo));
+		Assert.Equal("Sample Game", Text(Promo));
 		var promoted = VoodooSauce.CrossPromoAssets.ToList();
 		void Reconnect()
 		{
@@ -251,7 +251,7 @@ public class RemainingJobsTests : SceneTest
 		finally { VoodooSauce.CrossPromoAssets.AddRange(promoted); }
 		Assert.Null(Player.Find(Promo));
 		Reconnect();
-		Assert.Equal("Stack Tower", Text(Promo));
+		Assert.Equal("Sample Game", Text(Promo));
 
 		double score = ScoreManager.Instance.GetTotalScore();
 		NewVersionAlertUI.Instance.Display(500);
