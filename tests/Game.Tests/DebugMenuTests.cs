@@ -40,9 +40,6 @@ public class DebugMenuTests : SceneTest
 	public void QaEntriesApplyGroupsDriveAdsNotificationsUiBloomResetAndSwitchScenes()
 	{
 		Launch();
-		// The game's groups, kept for the run by MixpanelManager's one instance, which other tests replace.
-		PlayerPrefs.SetString("CurrentABTest", "No tracking");
-		MixpanelManager.InitializeABTest();
 		Open("AB Tests");
 		Click("Menus");
 		Assert.Equal(2, Misc.Preload.currentSceneBuildIndex);
