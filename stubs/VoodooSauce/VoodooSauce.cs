@@ -22,9 +22,9 @@ public static class VoodooSauce
         Log("rewarded video shown");
         UnityEngine.Engine.Pause(true);
         MoPubManager.RaiseRewardedVideoShown(string.Empty);
-        onComplete?.Invoke(true);
         MoPubManager.RaiseRewardedVideoClosed(string.Empty);
         UnityEngine.Engine.Pause(false);
+        onComplete?.Invoke(true);
         MoPubManager.RaiseRewardedVideoLoaded(string.Empty);
     }
 

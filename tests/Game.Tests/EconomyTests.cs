@@ -223,7 +223,9 @@ public class EconomyTests : SceneTest
 		player.Run(3f);
 		Assert.Equal((week, "Collect x2"), (Text(Popup + "Reward"), Text(Popup + "DoubleCollect/Text")));
 		Assert.Null(player.Click(Popup + "DoubleCollect"));
-		player.Run(4.6f);
+		player.Run(1.5f);
+		Assert.Equal("Your <color=#FFD209FF>x2</color> earnings are:", Text(Popup + "Header"));
+		player.Run(3.1f);
 		Assert.Null(Player.Find("Canvas/PassiveGeneration"));
 		Assert.Equal(3 * 2 * 604800 + 200, Score, 6);
 	}
