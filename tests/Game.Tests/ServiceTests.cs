@@ -91,20 +91,20 @@ public class ServiceTests : EngineTest
         AdManager ads = Ads();
         ads.FetchAds(false, true);
         Assert.True(ads.HasIntersitialReady());
-        ads.lastFSSeenTime = ads.lastFSSeenTime.AddSeconds(-59);
-        ads.ShowInterstitial("test");
-        Assert.Equal(0, Shown("adsFSShown"));
-        ads.lastFSSeenTime = ads.lastFSSeenTime.AddSeconds(-2);
-        ads.ShowInterstitial("test");
-        Assert.Equal(1, Shown("adsFSShown"));
+        ShowAfter(59, 0);
+        ShowAfter(2, 1);
 
         ads.FetchAds(false, true);
-        ads.lastFSSeenTime = ads.lastFSSeenTime.AddSeconds(-29);
-        ads.ShowInterstitial("test");
-        Assert.Equal(1, Shown("adsFSShown"));
-        ads.lastFSSeenTime = ads.lastFSSeenTime.AddSeconds(-2);
-        ads.ShowInterstitial("test");
-        Assert.Equal(2, Shown("adsFSShown"));
+        ShowAfter(29, 1);
+        ShowAfter(2, 2);
+
+        // Moves the last interstitial the given seconds back, asks for one, and counts those shown.
+        void ShowAfter(double seconds, int shown)
+        {
+            ads.lastFSSeenTime = ads.lastFSSeenTime.AddSeconds(-seconds);
+            ads.ShowInterstitial("test");
+            Assert.Equal(shown, Shown("adsFSShown"));
+        }
     }
 
     [Fact]

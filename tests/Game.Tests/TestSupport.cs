@@ -53,13 +53,9 @@ public abstract class EngineTest : IDisposable
     /// <summary>Sets a serialized (or static, when target is a Type) field by name, as the editor would.</summary>
     public static void Set(object target, string field, object value)
     {
-        bool isStatic = target is Type;
-        for (Type t = isStatic ? (Type)target : target.GetType(); t != null; t = t.BaseType)
-        {
-            FieldInfo f = t.GetField(field, BindingFlags.Public | BindingFlags.NonPublic | (isStatic ? BindingFlags.Static : BindingFlags.Instance) | BindingFlags.DeclaredOnly);
-            if (f != null) { f.SetValue(isStatic ? null : target, value); return; }
-        }
-        throw new MissingFieldException(target.ToString(), field);
+        if (!(target is Type type)) { Scenes.Set(target, field, value); return; }
+        FieldInfo f = type.GetField(field, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static);
+        (f ?? throw new MissingFieldException(type.Name, field)).SetValue(null, value);
     }
 
     protected static T Get<T>(object target, string field) =>
