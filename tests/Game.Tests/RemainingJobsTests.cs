@@ -155,7 +155,7 @@ public class RemainingJobsTests : SceneTest
 		Assert.Equal(1f, prompt.alpha);
 		player.Click("Canvas/Notation/Star4");
 		player.Run(1.1f);
-		Assert.Equal((0f, "https://play.google.com/store/apps/details?id=com.example.idleballs"), (prompt.alpha, Application.lastURL));
+		Assert.Equal((0f, Get<string>(NotationManager.Instance, "playStoreLink")), (prompt.alpha, Application.lastURL));
 
 		Relaunch();
 		player.Run(5f);
@@ -202,11 +202,11 @@ public class RemainingJobsTests : SceneTest
 
 		Assert.Equal(("$2.99", "$0.99"), (store.GetProductPrice(), store.GetCurrencyPrice(0)));
 		log = Logged(() => { store.BuyNoAds(); store.BuyCurrency(0); store.RestorePurchases(); });
-		Assert.Contains("'com.voodoo.idleballs.iap.noads', PurchaseFailureReason: PaymentDeclined", log);
+		Assert.Contains("'" + InAppManager.kProductIDNoAds + "', PurchaseFailureReason: PaymentDeclined", log);
 		Assert.Contains("'" + store.currencyProductIDs[0] + "', PurchaseFailureReason: PaymentDeclined", log);
 		Assert.Contains("RestorePurchases FAIL. Not supported on this platform", log);
 		Assert.False(InAppManager.HasPurchasedNoAds || PlayerPrefs.HasKey("HasPurchasedNoAds"));
-		Assert.Equal(0, PlayerPrefs.GetInt("idleballs_total_currency"));
+		Assert.Equal(0, PlayerPrefs.GetInt(Get<string>(typeof(ShopManager), "k_totalCurrency")));
 	}
 
 	[Fact]

@@ -9,8 +9,6 @@ using Xunit;
 [Collection("Engine")]
 public class ServiceTests : EngineTest
 {
-    const string NoAdsId = "com.voodoo.idleballs.iap.noads";
-
     /// <summary>The game-wide services the store and ad paths report to.</summary>
     static void Services()
     {
@@ -32,7 +30,7 @@ public class ServiceTests : EngineTest
     }
 
     static int Shown(string counter) => PlayerPrefs.GetInt(counter);
-    static int Currency => PlayerPrefs.GetInt("idleballs_total_currency");
+    static int Currency => PlayerPrefs.GetInt(Get<string>(typeof(ShopManager), "k_totalCurrency"));
 
     [Fact]
     public void PurchaseDelegateGrantsNothingForAnUnknownProductAndPremiumForNoAds()
@@ -44,7 +42,7 @@ public class ServiceTests : EngineTest
         store.OnPurchaseComplete("com.unknown.pack");
         Assert.Equal(0, Currency);
         Assert.False(VoodooSauce.IsPremium());
-        store.OnPurchaseComplete(NoAdsId);
+        store.OnPurchaseComplete(InAppManager.kProductIDNoAds);
         Assert.True(VoodooSauce.IsPremium());
     }
 
@@ -71,7 +69,7 @@ public class ServiceTests : EngineTest
         InAppManager iap = Store();
         Step(0.1f);
         string receipt = JsonConvert.SerializeObject(new { Store = "GooglePlay", TransactionID = "t1", Payload = JsonConvert.SerializeObject(new { json = "{}", signature = "sig" }) });
-        var noAds = new Product(new ProductDefinition(NoAdsId), new ProductMetadata("3,99 €", 3.99m, "EUR"), true, receipt, "t1");
+        var noAds = new Product(new ProductDefinition(InAppManager.kProductIDNoAds), new ProductMetadata("3,99 €", 3.99m, "EUR"), true, receipt, "t1");
 
         iap.OnPurchaseFailed(noAds, PurchaseFailureReason.PaymentDeclined);
         Assert.False(InAppManager.HasPurchasedNoAds);

@@ -58,8 +58,10 @@ public abstract class EngineTest : IDisposable
         (f ?? throw new MissingFieldException(type.Name, field)).SetValue(null, value);
     }
 
-    protected static T Get<T>(object target, string field) =>
-        (T)target.GetType().GetField(field, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).GetValue(target);
+    /// <summary>Reads a field by name; a static or const one when target is a Type.</summary>
+    protected static T Get<T>(object target, string field) => target is Type type
+        ? (T)type.GetField(field, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)
+        : (T)target.GetType().GetField(field, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).GetValue(target);
 
     protected static T New<T>(string name = null) where T : Component => new GameObject(name ?? typeof(T).Name).AddComponent<T>();
 
