@@ -206,7 +206,7 @@ public class RemainingJobsTests : SceneTest
 		Assert.Contains("'" + store.currencyProductIDs[0] + "', PurchaseFailureReason: PaymentDeclined", log);
 		Assert.Contains("RestorePurchases FAIL. Not supported on this platform", log);
 		Assert.False(InAppManager.HasPurchasedNoAds || PlayerPrefs.HasKey("HasPurchasedNoAds"));
-		Assert.Equal(0, PlayerPrefs.GetInt(Get<string>(typeof(ShopManager), "k_totalCurrency")));
+		Assert.Equal(0, Currency);
 	}
 
 	[Fact]

@@ -30,7 +30,6 @@ public class ServiceTests : EngineTest
     }
 
     static int Shown(string counter) => PlayerPrefs.GetInt(counter);
-    static int Currency => PlayerPrefs.GetInt(Get<string>(typeof(ShopManager), "k_totalCurrency"));
 
     [Fact]
     public void PurchaseDelegateGrantsNothingForAnUnknownProductAndPremiumForNoAds()

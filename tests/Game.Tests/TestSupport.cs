@@ -63,6 +63,9 @@ public abstract class EngineTest : IDisposable
         ? (T)type.GetField(field, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)
         : (T)target.GetType().GetField(field, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).GetValue(target);
 
+    /// <summary>The store's currency as ShopManager keeps it in PlayerPrefs.</summary>
+    protected static int Currency => PlayerPrefs.GetInt(Get<string>(typeof(ShopManager), "k_totalCurrency"));
+
     protected static T New<T>(string name = null) where T : Component => new GameObject(name ?? typeof(T).Name).AddComponent<T>();
 
     /// <summary>A component whose Awake runs but whose Start and Update do not.</summary>
