@@ -138,9 +138,10 @@ public class Block : MonoBehaviour
     void StopFever()
     {
         feverSequence?.Kill();
-        // DOKill stops every tween on the transform before easing back over one second.
+        // DOKill stops every tween on the transform before easing back over one second to the
+        // scale SetScale gave.
         this.transform.DOKill();
-        this.transform.DOScale(defaultScale, 1f).SetEase(Ease.Linear);
+        this.transform.DOScale(scale, 1f).SetEase(Ease.Linear);
     }
 
     Color GetCurrentColor()
@@ -247,6 +248,12 @@ public class Block : MonoBehaviour
 
     public double Damage(double amount, bool touched)
     {
+        // A block under 1 life has already burst; a later hit before it is gone deals nothing.
+        if (_life < 1)
+        {
+            return 0;
+        }
+
         // Damage is capped at the remaining life, so 30 damage on 12 life reports 12 to score and
         // to the caller.
         if (_life < amount)

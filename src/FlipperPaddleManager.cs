@@ -26,7 +26,7 @@ public class FlipperPaddleManager : MonoBehaviour {
 
     void Touch(Touch touch) {
         // A world x below 0 drives the left flipper. An x of 0 or more drives the right one.
-        var worldPos = (Vector2)Camera.main.ScreenToWorldPoint(Input.mousePosition);
+        var worldPos = (Vector2)Camera.main.ScreenToWorldPoint(touch.position);
         if (worldPos.x < 0) {
             StartFlip(touch, leftFlipper);
         } else {

@@ -253,6 +253,8 @@ public class LevelSystem : MonoBehaviour
     {
         SetLevel(0);
         StopAllCoroutines();
+        // A pending advance is stopped with the coroutines, so later clears are heard again.
+        nextLevelCoroutine = null;
         blockSpawner.Stop();
     }
 }

@@ -36,14 +36,12 @@ public class TapManager : MonoBehaviour
 		{
 			return;
 		}
-		if (!CanTap())
-		{
-			return;
-		}
+		// A finger lifted while taps are ignored still ends its repeat, so only new touches wait on
+		// CanTap.
 		for (int i = 0; i < Input.touchCount; i++)
 		{
 			var touch = Input.GetTouch(i);
-			if (touch.phase == TouchPhase.Began)
+			if (touch.phase == TouchPhase.Began && CanTap())
 			{
 				OnTouchStart(touch);
 			}

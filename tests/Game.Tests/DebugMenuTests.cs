@@ -141,6 +141,10 @@ public class DebugMenuTests : SceneTest
 		Toggle("Flipper Mode");
 		Assert.True(Paddle.Instance.gameObject.activeInHierarchy);
 		Assert.True(FlipperPaddleManager.Instance.gameObject.activeInHierarchy);
+		player.Command("touch -2 1.4 0.5"); // two fingers in one frame: each raises its own side's flipper
+		player.Command("touch 2 1.4 0.5");
+		player.Run(0.05f);
+		Assert.All(new[] { "leftFlipper", "rightFlipper" }, f => Assert.True(Get<bool>(Get<FlipperPaddle>(FlipperPaddleManager.Instance, f), "isFlipping")));
 		Assert.NotNull(Player.Find("@Borders_New/Bot"));
 		Toggle("Bottom Repeat");
 		Assert.Null(Player.Find("@Borders_New/Bot"));
@@ -228,6 +232,11 @@ public class DebugMenuTests : SceneTest
 			Assert.Equal("", b.Text.text);
 			Assert.Equal(Color.blue, ColorOf(b));
 		});
+		TapManager.Instance.AddTapMultiplier(2); // a tap fever ends with the blocks back at the chosen scale
+		player.Run(0.5f);
+		TapManager.Instance.RemoveTapMultiplier(2);
+		player.Run(1.2f);
+		Assert.All(Blocks(), b => Assert.Equal(0.5f, b.transform.localScale.x, 4));
 		Toggle("Show text");
 		Assert.All(Blocks(), b => Assert.Equal(b.GetLife().ToShortString(), b.Text.text));
 	}

@@ -44,6 +44,17 @@ public class HostTests : SceneTest
 		Touch(other, 0.4f);
 		player.Run(1.5f);
 		Assert.Equal(life - 3, other.GetLife(), 6);
+
+		// A finger lifted while a warning is shown ends its repeat as well.
+		Block third = Blocks()[2];
+		Touch(third, 0.3f);
+		player.Run(0.1f);
+		WarningScreen.Show(null);
+		player.Run(0.4f);
+		double left = third.GetLife();
+		Assert.Null(player.Click("Canvas/WarningScreen/Cancel"));
+		player.Run(1f);
+		Assert.Equal(left, third.GetLife());
 	}
 
 	[Fact]
@@ -70,6 +81,14 @@ public class HostTests : SceneTest
 		player.Run(2f);
 		Assert.Equal(15, Blocks().Length);
 		Assert.All(Blocks(), b => Assert.Equal((150.0 / 15, "10"), (b.GetLife(), b.Text.text)));
+		Assert.Equal("Level 2", Text("Canvas/TopBarCollect/Level"));
+
+		// A prestige in the half second before the next level leaves later clears heard.
+		foreach (Block block in Blocks()) block.OnBlockTouch(block.GetLife());
+		PrestigeManager.Instance.DestroyEverything(null);
+		player.Run(5f);
+		foreach (Block block in Blocks()) block.OnBlockTouch(block.GetLife());
+		player.Run(2f);
 		Assert.Equal("Level 2", Text("Canvas/TopBarCollect/Level"));
 	}
 

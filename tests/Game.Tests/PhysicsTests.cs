@@ -25,6 +25,9 @@ public class PhysicsTests : EngineTest
         Assert.Equal(1.5, block.Damage(30, false));
         Assert.Equal(new[] { 10.5, 1.5 }, hits);
         Assert.Same(block, gone);
+        gone = null; // a second hit before the block is gone bursts nothing again
+        Assert.Equal(0, block.Damage(5, false));
+        Assert.Null(gone);
         ParticleSystem particles = block.DeathParticles;
         Assert.Null(particles.transform.parent);
         Assert.True(particles.isPlaying);
