@@ -109,8 +109,11 @@ public class Block : MonoBehaviour
 
     void StartFever()
     {
-        // Kills any running pulse first so repeated starts don't stack.
+        // Kills any running pulse first so repeated starts don't stack, and cuts StopFever's ease
+        // back short at the base scale so it neither fights the pulse nor shifts its base.
         StopFever();
+        transform.DOKill();
+        transform.localScale = scale * Vector3.one;
         feverSequence = DOTween.Sequence();
         // Relative grow by scale*0.2, then back to scale, each step 0.4-0.6s at random, looping
         // forever. For example, scale 0.5 goes 0.5 to 0.6 to 0.5, and blocks pulse out of step.

@@ -182,8 +182,9 @@ public class BlockSpawner : MonoBehaviour
             newPos = BlockZone.bounds.GetRandomPosition(size);
         }
 
-        // Vector2.zero signals that no clear spot was found.
-        if (retries <= 0)
+        // Vector2.zero signals that no clear spot was found. The count drops below zero only when
+        // the last retry's spot was also taken.
+        if (retries < 0)
         {
             return Vector2.zero;
         }

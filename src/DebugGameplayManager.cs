@@ -31,7 +31,7 @@ public class DebugGameplayManager {
 			Paddle.Instance.gameObject.SetActive(pongMode);
 		}
 
-		BlockSpawner.BlockSpawnMinY = pongMode ? 0f : -10f;
+		BlockSpawner.BlockSpawnMinY = pongMode || flipperMode ? 0f : -10f;
 	}
 
 	public bool GetFlipperMode()
@@ -48,6 +48,6 @@ public class DebugGameplayManager {
 			FlipperPaddleManager.Instance.gameObject.SetActive(flipperMode);
 		}
 
-		BlockSpawner.BlockSpawnMinY = flipperMode ? 0f : -10f;
+		BlockSpawner.BlockSpawnMinY = pongMode || flipperMode ? 0f : -10f;
 	}
 }

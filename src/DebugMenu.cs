@@ -125,7 +125,7 @@ public class DebugMenu : MonoBehaviour {
 
 		if (!menuValues.ContainsKey(parent))
 		{
-			menuValues.Add(parent, new List<DebugValue>());
+			CreateSubMenu(parent);
 		}
 
 		menuValues[parent].Add(new DebugValueAction(pathName, string.Empty, () => {

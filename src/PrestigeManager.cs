@@ -62,9 +62,9 @@ public class PrestigeManager : MonoBehaviour
                 // Prestige balls and idle balls are left untouched.
                 if (ball.IsRunning() && !ball.Upgrade.data.IsPrestige)
                 {
-                    // Making running balls non-kinematic lets the move tweens carry them to the
-                    // centre.
-                    obj.GetComponent<Rigidbody2D>().isKinematic = false;
+                    // Making running balls kinematic takes them out of the physics, so the move
+                    // tweens carry them cleanly to the centre.
+                    obj.GetComponent<Rigidbody2D>().isKinematic = true;
                 }
                 else
                 {
