@@ -134,9 +134,9 @@ public class ScoreManager : MonoBehaviour
 
     private IEnumerator RewardAnim(float duration, double amount)
     {
-        // Only the revenue multiplier is applied here; the permanent one is added by
-        // IncrementScore when not in temp mode.
-        double realAmount = amount * this.GetRevenueMultiplier();
+        // The amount comes with its multipliers applied (AddReward applies the revenue one, the
+        // temp score has them already), so the amount paid is the amount shown.
+        double realAmount = amount;
 
         GameUIManager.Instance.SetRewardText("+" + realAmount.ToShortString());
         yield return new WaitForSeconds(0.5f);
@@ -161,7 +161,10 @@ public class ScoreManager : MonoBehaviour
                 UpdateUI();
             }
             else
-                IncrementScore(rewardPerLoop);
+            {
+                this.totalScore += rewardPerLoop;
+                IncrementDirectScore(rewardPerLoop);
+            }
 
             GameUIManager.Instance.SetRewardText("+" + reward.ToShortString());
 
@@ -180,7 +183,10 @@ public class ScoreManager : MonoBehaviour
                 UpdateUI();
             }
             else
-                IncrementScore(lastAmount);
+            {
+                this.totalScore += lastAmount;
+                IncrementDirectScore(lastAmount);
+            }
         }
 
         reward -= lastAmount;
@@ -189,7 +195,7 @@ public class ScoreManager : MonoBehaviour
 
     public void AddReward(double amount)
     {
-        StartCoroutine(RewardAnim(1f, amount));
+        StartCoroutine(RewardAnim(1f, amount * this.GetRevenueMultiplier()));
     }
 
     public void RemoveScore(double value)

@@ -138,9 +138,9 @@ public class UpgradeUI : MonoBehaviour
             CurrentValueText.text = string.Empty;
             CurrentValueText.color = Color.white;
         }
-        // Only {0} is supplied here. The same template also serves SetUpgradeText, so a {1} or {2}
-        // in it makes string.Format throw on locked rows.
-        BuyButtonText.text = string.Format(standardCostBtnText, cost.ToShortString());
+        // The same template serves SetUpgradeText, so all three slots are filled: nothing yet, then
+        // the power the first level gives.
+        BuyButtonText.text = string.Format(standardCostBtnText, cost.ToShortString(), 0d.ToShortString(), power.ToShortString());
     }
 
     public void HideButton()

@@ -26,6 +26,10 @@ public class EconomyTests : SceneTest
 		Assert.Equal("Buy your first ball!", Text(Ball1 + "Tutorial/Text"));
 		Assert.Equal(("unlock", "0", ""), (arrow.sprite.name, Tmp(Ball1 + "Buy/Text"), Text(Ball1 + "Level")));
 		Assert.False(Pressable(tap + "Buy"));
+		// A template with the current and next value slots also serves locked rows.
+		Set(Player.Find(Rows + "UpgradeRow(Clone)#3").GetComponent<UpgradeUI>(), "standardCostBtnText", "{0}\n{1} > {2}");
+		BallOf("ball2").Upgrade.UpdateUI();
+		Assert.Equal("100\n0 > 8", Tmp(Rows + "UpgradeRow(Clone)#3/Buy/Text"));
 
 		Assert.Null(player.Click(Ball1 + "Buy"));
 		Ball ball = BallOf("ball1");
@@ -72,6 +76,14 @@ public class EconomyTests : SceneTest
 		Assert.EndsWith("cannot be pressed", player.Click("Canvas/TopBarCollect/Collect"));
 		player.Run(0.3f);
 		Assert.True(Pressable("Canvas/TopBarCollect/Collect"));
+
+		// Under revenue x2 the temp score gathers doubled, and collect pays what it shows.
+		ScoreManager.Instance.SetRevenueMultiplier(2);
+		ScoreManager.Instance.IncrementScore(5);
+		Assert.Equal("13", Text("Canvas/TopBarCollect/TempScore"));
+		player.Click("Canvas/TopBarCollect/Collect");
+		player.Run(1.6f);
+		Assert.Equal(23, Score, 6);
 	}
 
 	[Fact]
@@ -228,6 +240,17 @@ public class EconomyTests : SceneTest
 		player.Run(3.1f);
 		Assert.Null(Player.Find("Canvas/PassiveGeneration"));
 		Assert.Equal(3 * 2 * 604800 + 200, Score, 6);
+
+		// Without the temp score (the Menus group) and under revenue x2, collect pays the reward shown.
+		ScoreManager.UseTempScore = false;
+		ScoreManager.Instance.SetRevenueMultiplier(2);
+		Resume(10 * 86400);
+		player.Run(3f);
+		Assert.Equal((2 * 2 * 604800.0).ToShortString(), Text(Popup + "Reward"));
+		double before = Score;
+		player.Click(Popup + "Collect");
+		player.Run(1.6f);
+		Assert.InRange(Score - before, 4 * 604800, 4 * 604800 + 100);
 	}
 
 	[Fact]
