@@ -25,13 +25,18 @@ public class ButtonEvents : MonoBehaviour, IPointerDownHandler, IPointerUpHandle
     {
 
         _audioSource = gameObject.AddComponent<AudioSource>();
-        // Subscribed with no matching unsubscribe.
+        // Unsubscribed in OnDestroy.
         MuteButton.OnSoundChange += ToggleSound;
 
         if (MuteButton.IsMuted())
         {
             _audioSource.volume = 0;
         }
+    }
+
+    void OnDestroy()
+    {
+        MuteButton.OnSoundChange -= ToggleSound;
     }
 
     public void OnPointerDown(PointerEventData eventData)

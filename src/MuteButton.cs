@@ -47,6 +47,7 @@ public class MuteButton : MonoBehaviour {
     void MuteSound()
     {
         muted = true;
+        SaveMuteState();
         if (OnSoundChange != null)
             OnSoundChange(muted);
         // Zeroes only the AudioSources that exist at this moment; sources created later keep their
@@ -65,8 +66,10 @@ public class MuteButton : MonoBehaviour {
     void UnmuteSound()
     {
         muted = false;
+        SaveMuteState();
         if (OnSoundChange != null)
             OnSoundChange(muted);
+        SetAudioVolume(1);
         icon.sprite = unmutedSprite;
         //Sound Button
         btnIcon.sprite = muteBtnSprite;
@@ -99,7 +102,7 @@ public class MuteButton : MonoBehaviour {
     }
 
     /// <summary>
-    /// The state is written only when the application quits.
+    /// The state is also written on each change, as a mobile OS may close the app without this.
     /// </summary>
     void OnApplicationQuit()
     {

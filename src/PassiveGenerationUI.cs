@@ -70,6 +70,8 @@ public class PassiveGenerationUI : MonoBehaviour
         if (DoubleCollectBtn == null)
             return;
 
+        // Removed first: a loaded video and OnEnable can both enable it with no disable between.
+        DoubleCollectBtn.onClick.RemoveListener(DoubleCollectBtnClick);
         DoubleCollectBtn.onClick.AddListener(DoubleCollectBtnClick);
         DoubleCollectBtn.interactable = true;
         DoubleCollectBtn.GetComponentInChildren<Text>(true).text = doubleCollectString.GetTranslatedItem();

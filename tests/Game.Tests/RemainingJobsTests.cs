@@ -101,7 +101,7 @@ public class RemainingJobsTests : SceneTest
 			click = Tab("Shop").GetComponent<AudioSource>();
 			Assert.Equal(("Settings", "Turn on", 0f, "Enable"), (Text(Settings + "Title"), Text(Settings + "Mute/Text"), click.volume, Text(Settings + "Vibrations/Text")));
 			player.Click(Settings + "Mute");
-			Assert.Equal((1f, "Turn off"), (click.volume, Text(Settings + "Mute/Text")));
+			Assert.Equal((1f, 1f, "Turn off"), (click.volume, Player.Find(Settings + "Mute").GetComponent<AudioSource>().volume, Text(Settings + "Mute/Text")));
 			Assert.Contains("GDPR settings shown", Logged(() => player.Click(Settings + "Privacy")));
 		}
 		finally { Application.systemLanguage = SystemLanguage.English; }
