@@ -69,11 +69,11 @@ public class NotationManager : MonoBehaviour
             if (!PlayerPrefs.HasKey(k_NotationTimer))
             {
                 notationTimer = System.DateTime.Now;
-                PlayerPrefs.SetString(k_NotationTimer, notationTimer.ToString());
+                PlayerPrefs.SetString(k_NotationTimer, notationTimer.ToString(System.Globalization.CultureInfo.InvariantCulture));
             }
             else
             {
-                notationTimer = System.DateTime.Parse(PlayerPrefs.GetString(k_NotationTimer));
+                notationTimer = System.DateTime.Parse(PlayerPrefs.GetString(k_NotationTimer), System.Globalization.CultureInfo.InvariantCulture);
             }
 
             if (HasTimerExpired())
@@ -166,6 +166,8 @@ public class NotationManager : MonoBehaviour
         
         if (selectedNote >= 1)
         {
+            // A star tapped before the pending click runs replaces it, so only the last note counts.
+            CancelInvoke("ButtonClick");
             Invoke("ButtonClick", 1f);
         }
     }
@@ -182,7 +184,7 @@ public class NotationManager : MonoBehaviour
 
     public void ShowGoodNoteNotice()
     {
-        Application.OpenURL(playStoreLink);
+        Application.OpenURL(Application.platform == RuntimePlatform.IPhonePlayer ? appStoreLink : playStoreLink);
         HideMenu();
     }
 

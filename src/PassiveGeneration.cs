@@ -1,6 +1,7 @@
 using System.Collections;
 using UnityEngine;
 using System;
+using System.Globalization;
 
 /// <summary>
 /// Pays income earned while the app was paused or closed, based on the last time saved in
@@ -239,20 +240,20 @@ public class PassiveGeneration : MonoBehaviour
 
     public void SetLastTimeAsNow()
     {
-        // DateTime.ToString uses the current culture, and DateTime.Parse reads it back under the
-        // same culture.
-        PlayerPrefs.SetString(LAST_TIME_PLAYED_KEY, DateTime.Now.ToString());
+        // Written and read in the invariant culture, so the time survives a change of device
+        // language or date format.
+        PlayerPrefs.SetString(LAST_TIME_PLAYED_KEY, DateTime.Now.ToString(CultureInfo.InvariantCulture));
     }
 
     public static void SetLastTimeAsNowPlusSeconds(float seconds)
     {
-        PlayerPrefs.SetString(LAST_TIME_PLAYED_KEY, DateTime.Now.AddSeconds(seconds).ToString());
+        PlayerPrefs.SetString(LAST_TIME_PLAYED_KEY, DateTime.Now.AddSeconds(seconds).ToString(CultureInfo.InvariantCulture));
     }
 
     private static DateTime GetLastTime()
     {
         // Missing key defaults to now, so a first launch gives zero elapsed time.
-        return DateTime.Parse(PlayerPrefs.GetString(LAST_TIME_PLAYED_KEY, DateTime.Now.ToString()));
+        return DateTime.Parse(PlayerPrefs.GetString(LAST_TIME_PLAYED_KEY, DateTime.Now.ToString(CultureInfo.InvariantCulture)), CultureInfo.InvariantCulture);
     }
 
     public void DisplayRewardWithHeader(int elapsedTime, string header, bool includePassiveReward = false)
@@ -275,9 +276,8 @@ public class PassiveGeneration : MonoBehaviour
     {
         UI.Show(false);
         _currentReward = reward;
-        // Unlike DisplayReward, this shows the base amount without the revenue multiplier, while
-        // the payout still applies it.
-        UI.SetRewardTextWithAnim(_currentReward);
+        // As in DisplayReward, the amount shown has the revenue multiplier that the payout applies.
+        UI.SetRewardTextWithAnim(_currentReward * ScoreManager.Instance.GetRevenueMultiplier());
 
         yield return new WaitForSeconds(4.5f);
 

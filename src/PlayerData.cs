@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -51,13 +52,12 @@ public class PlayerData {
     }
 
     public static double GetScore() {
-        // Parsing uses the current culture, the same as ToString in SaveScore, so values must be
-        // read under the culture they were written with.
-        return double.Parse(PlayerPrefs.GetString(SCORE_KEY, "0"));
+        // Written and read in the invariant culture, so a save survives a change of device language.
+        return double.Parse(PlayerPrefs.GetString(SCORE_KEY, "0"), CultureInfo.InvariantCulture);
     }
 
     public static void SaveScore(double score) {
-        PlayerPrefs.SetString(SCORE_KEY, score.ToString());
+        PlayerPrefs.SetString(SCORE_KEY, score.ToString(CultureInfo.InvariantCulture));
     }
 
     public static int GetRevenueMultiplier() {
@@ -69,27 +69,27 @@ public class PlayerData {
     }
 
     public static double GetTotalScore() {
-        return double.Parse(PlayerPrefs.GetString(TOTAL_SCORE_KEY, "0"));
+        return double.Parse(PlayerPrefs.GetString(TOTAL_SCORE_KEY, "0"), CultureInfo.InvariantCulture);
     }
 
     public static void SaveTotalScore(double totalScore) {
-        PlayerPrefs.SetString(TOTAL_SCORE_KEY, totalScore.ToString());
+        PlayerPrefs.SetString(TOTAL_SCORE_KEY, totalScore.ToString(CultureInfo.InvariantCulture));
     }
 
     public static double GetTempScore() {
-        return double.Parse(PlayerPrefs.GetString(TEMP_SCORE_KEY, "0"));
+        return double.Parse(PlayerPrefs.GetString(TEMP_SCORE_KEY, "0"), CultureInfo.InvariantCulture);
     }
 
     public static void SaveTempScore(double tempScore) {
-        PlayerPrefs.SetString(TEMP_SCORE_KEY, tempScore.ToString());
+        PlayerPrefs.SetString(TEMP_SCORE_KEY, tempScore.ToString(CultureInfo.InvariantCulture));
     }
 
     public static double GetXp() {
-        return double.Parse(PlayerPrefs.GetString(XP_KEY, "0"));
+        return double.Parse(PlayerPrefs.GetString(XP_KEY, "0"), CultureInfo.InvariantCulture);
     }
 
     public static void SaveXp(double xp) {
-        PlayerPrefs.SetString(XP_KEY, xp.ToString());
+        PlayerPrefs.SetString(XP_KEY, xp.ToString(CultureInfo.InvariantCulture));
     }
 
     /// <summary>

@@ -51,10 +51,11 @@ public class WarningScreen : MonoBehaviour
 
     private void Purchase()
     {
-        currentCallback.Invoke();
-        // The callback runs first and the screen closes afterwards, which also drops the stored
-        // callback.
+        Action callback = currentCallback;
+        // The screen closes first, dropping the stored callback, so a Show from within the
+        // callback opens the screen again.
         CloseScreen();
+        callback.Invoke();
     }
 
     private void CloseScreen()

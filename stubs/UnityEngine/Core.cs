@@ -168,5 +168,6 @@ namespace UnityEngine
 			MethodInfo method = Engine.FindMethod(GetType(), methodName);
 			if (method != null) Engine.invokes.Add((this, method, Time.time + time));
 		}
+		public void CancelInvoke(string methodName) => Engine.invokes.RemoveAll(i => i.owner == this && i.method.Name == methodName);
 	}
 }

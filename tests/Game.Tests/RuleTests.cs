@@ -143,8 +143,14 @@ public class RuleTests : EngineTest
     }
 
     [Fact]
-    public void PlayerDataSavedAsNullDeletesTheKey()
+    public void PlayerDataSavedAsNullDeletesTheKeyAndScoresReadInAnyCulture()
     {
+        PlayerData.SaveScore(1234.5);
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("fr-FR");
+        try { Assert.Equal(1234.5, PlayerData.GetScore()); }
+        finally { CultureInfo.CurrentCulture = culture; }
+
         PlayerData.SaveBall("ball1", new BallSaveData());
         PlayerData.SaveBlocks(new BlocksData());
         PlayerData.Save(new LevelSystemData());
