@@ -23,11 +23,20 @@ public class CrossPromoInline : MonoBehaviour
 		Hide();
 		Debug.Log("CrossPromo start");
 		InternetManager.OnInternetConnect += ShowCrossPromo;
-		InternetManager.OnInternetDisconnect += delegate
-		{
-			_tryToShow = false;
-		};
+		InternetManager.OnInternetDisconnect += OnInternetDisconnect;
 		ShowCrossPromo();
+	}
+
+	// Hide deactivates this object, so it keeps listening until it is destroyed.
+	private void OnDestroy()
+	{
+		InternetManager.OnInternetConnect -= ShowCrossPromo;
+		InternetManager.OnInternetDisconnect -= OnInternetDisconnect;
+	}
+
+	private void OnInternetDisconnect()
+	{
+		_tryToShow = false;
 	}
 
 	private void ShowCrossPromo()

@@ -70,6 +70,11 @@ IStoreListener
         }
     }
 
+    void OnDestroy()
+    {
+        InternetManager.OnInternetConnect -= TryInitialize;
+    }
+
 
 
     /// <summary>
@@ -184,8 +189,8 @@ IStoreListener
 
             if (product != null && product.availableToPurchase)
             {
-                // Passive generation is paused during checkout and resumed in ProcessPurchase; a
-                // failed purchase does not resume it here.
+                // Passive generation is paused during checkout and resumed in ProcessPurchase or
+                // OnPurchaseFailed.
                 PassiveGeneration.Disabled = true;
                 MyLog(string.Format("Purchasing product asychronously: '{0}'", product.definition.id));
                 // ... buy the product. Expect a response either through ProcessPurchase or OnPurchaseFailed asynchronously.
@@ -307,7 +312,8 @@ IStoreListener
         {
             TenjinManager.Instance.TrackCurrencyPurchased();
         }
-        // A null product still records Mixpanel and Tenjin events but skips revenue tracking.
+        // A null product, or a receipt with no payload (Apple), still records Mixpanel and Tenjin
+        // events but skips revenue tracking.
         if (product == null)
         {
             return;
@@ -317,6 +323,10 @@ IStoreListener
         // Assumes a Google Play receipt; Payload holds JSON whose signature is forwarded with the
         // purchase.
         StoreReceipt receipt = JsonUtility.FromJson<StoreReceipt>(product.receipt);
+        if (string.IsNullOrEmpty(receipt.Payload))
+        {
+            return;
+        }
         GooglePayload googleReceipt = JsonUtility.FromJson<GooglePayload>(receipt.Payload);
 
         TenjinManager.Instance.CompletedAndroidPurchase(
@@ -429,7 +439,8 @@ IStoreListener
             MyLog("OnPurchaseFailed: Duplicate product: processing...");
             ProcessNoAds(product);
         }
-
+        // Resumes passive generation paused in BuyProductID, as ProcessPurchase does.
+        PassiveGeneration.Disabled = false;
     }
 
     void MyLog(string text)

@@ -70,8 +70,9 @@ public class ServiceTests : EngineTest
         string receipt = JsonConvert.SerializeObject(new { Store = "GooglePlay", TransactionID = "t1", Payload = JsonConvert.SerializeObject(new { json = "{}", signature = "sig" }) });
         var noAds = new Product(new ProductDefinition(InAppManager.kProductIDNoAds), new ProductMetadata("3,99 €", 3.99m, "EUR"), true, receipt, "t1");
 
+        PassiveGeneration.Disabled = true;
         iap.OnPurchaseFailed(noAds, PurchaseFailureReason.PaymentDeclined);
-        Assert.False(InAppManager.HasPurchasedNoAds);
+        Assert.False(InAppManager.HasPurchasedNoAds || PassiveGeneration.Disabled);
         PassiveGeneration.Disabled = true;
         Assert.Equal(PurchaseProcessingResult.Complete, iap.ProcessPurchase(new PurchaseEventArgs(noAds)));
         Assert.False(InAppManager.HasPurchasedNoAds || PlayerPrefs.HasKey("HasPurchasedNoAds"));
@@ -80,6 +81,33 @@ public class ServiceTests : EngineTest
         iap.OnPurchaseFailed(noAds, PurchaseFailureReason.DuplicateTransaction);
         Assert.True(InAppManager.HasPurchasedNoAds && PlayerPrefs.HasKey("HasPurchasedNoAds"));
         Assert.Contains("SendEvent no_ads_purchased", Tenjin.Calls);
+
+        // An Apple receipt carries no payload; no-ads is granted all the same.
+        InAppManager.RemoveNoAds();
+        InAppManager.LoadPurchases();
+        string appleReceipt = JsonConvert.SerializeObject(new { Store = "AppleAppStore", TransactionID = "t2" });
+        iap.OnPurchaseFailed(new Product(noAds.definition, noAds.metadata, true, appleReceipt, "t2"), PurchaseFailureReason.DuplicateTransaction);
+        Assert.True(InAppManager.HasPurchasedNoAds);
+    }
+
+    [Fact]
+    public void ConnectionListenersLeaveWithTheirObject()
+    {
+        InAppManager iap = Store();
+        CrossPromoInline promo = null;
+        Engine.Build(() =>
+        {
+            promo = New<CrossPromoInline>();
+            Set(promo, "_gameText", promo.gameObject.AddComponent<UnityEngine.UI.Text>());
+            Set(promo, "_playBtn", promo.gameObject.AddComponent<UnityEngine.UI.Button>());
+        });
+        Step(0.1f);
+        UnityEngine.Object.Destroy(iap.gameObject);
+        UnityEngine.Object.Destroy(promo.gameObject);
+        Step(0.1f);
+        foreach (string connection in new[] { "OnInternetConnect", "OnInternetDisconnect" })
+            Assert.DoesNotContain(Get<Action>(typeof(InternetManager), connection)?.GetInvocationList() ?? new Delegate[0],
+                d => ReferenceEquals(d.Target, iap) || ReferenceEquals(d.Target, promo));
     }
 
     [Fact]
