@@ -249,6 +249,8 @@ public class AdManager : MonoBehaviour
     /// </summary>
     public void SetSandbox(bool value)
     {
+        // The shown banner belongs to the old unit, so it goes before the units are replaced.
+        DestroyBanner();
         sandbox = value;
         MoPub.clearPlugins();
         loadAdUnits();
@@ -295,6 +297,8 @@ public class AdManager : MonoBehaviour
         vungeSettings.Add("cancelDialogKeepWatchingButton", "Watch On");
         vungeSettings.Add("cancelDialogTitle", "Cancel Title");
 
+        // Rebuilt on every load of the units, so earlier entries are dropped first.
+        mediationSettings.Clear();
         mediationSettings.Add(chartboostSettings);
         mediationSettings.Add(vungeSettings);
     }
@@ -488,7 +492,8 @@ public class AdManager : MonoBehaviour
     #region Banner Callbacks
 
     /// <summary>
-    /// First call creates the banner; later calls only make it visible.
+    /// The first call, and the first after DestroyBanner, creates the banner; later calls only make
+    /// it visible.
     /// </summary>
     public void ShowBanner()
     {
@@ -510,6 +515,7 @@ public class AdManager : MonoBehaviour
     public void DestroyBanner()
     {
         MoPub.destroyBanner(bannerAdUnit);
+        bannerCreated = false;
     }
 
     #endregion
