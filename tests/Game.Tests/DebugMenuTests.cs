@@ -30,12 +30,6 @@ public class DebugMenuTests : SceneTest
 	static Color Hex(string hex) { ColorUtility.TryParseHtmlString("#" + hex, out Color color); return color; }
 	static Color ColorOf(Component c) => c.GetComponentInChildren<SpriteRenderer>().color;
 
-	void ClearLevel()
-	{
-		foreach (Block block in Blocks()) block.OnBlockTouch(block.GetLife());
-		player.Run(2f);
-	}
-
 	[Fact]
 	public void QaEntriesApplyGroupsDriveAdsNotificationsUiBloomResetAndSwitchScenes()
 	{
@@ -160,7 +154,7 @@ public class DebugMenuTests : SceneTest
 		player.Run(1f);
 		Assert.Equal(3, Blocks().Length);
 		Assert.All(Blocks(), b => Assert.True(b.transform.position.y >= 0));
-		ClearLevel();
+		ClearLevel(2f);
 		Assert.Equal(3, Blocks().Length);
 		Assert.Equal("Level 2", Text("Canvas/TopBarCollect/Level"));
 	}
@@ -223,7 +217,7 @@ public class DebugMenuTests : SceneTest
 		Toggle("Flipper Mode");
 		Assert.True(Block.FlipperMode);
 
-		ClearLevel();
+		ClearLevel(2f);
 		Assert.Equal(15, Blocks().Length);
 		Assert.All(Blocks(), b =>
 		{

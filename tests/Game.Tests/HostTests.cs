@@ -77,18 +77,16 @@ public class HostTests : SceneTest
 		Launch();
 		Assert.Single(Blocks(), b => b.Text.text == "Tap\nhere");
 		Assert.All(Blocks(), b => Assert.Equal(0.8f, b.transform.localScale.x));
-		foreach (Block block in Blocks()) block.OnBlockTouch(block.GetLife());
-		player.Run(2f);
+		ClearLevel(2f);
 		Assert.Equal(15, Blocks().Length);
 		Assert.All(Blocks(), b => Assert.Equal((150.0 / 15, "10"), (b.GetLife(), b.Text.text)));
 		Assert.Equal("Level 2", Text("Canvas/TopBarCollect/Level"));
 
 		// A prestige in the half second before the next level leaves later clears heard.
-		foreach (Block block in Blocks()) block.OnBlockTouch(block.GetLife());
+		ClearLevel(0f);
 		PrestigeManager.Instance.DestroyEverything(null);
 		player.Run(5f);
-		foreach (Block block in Blocks()) block.OnBlockTouch(block.GetLife());
-		player.Run(2f);
+		ClearLevel(2f);
 		Assert.Equal("Level 2", Text("Canvas/TopBarCollect/Level"));
 	}
 

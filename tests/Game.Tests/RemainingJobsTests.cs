@@ -36,12 +36,6 @@ public class RemainingJobsTests : SceneTest
 
 	static Button Tab(string name) => Player.Find(Bar + name + "Tab").GetComponent<Button>();
 
-	void ClearLevel()
-	{
-		foreach (Block block in Blocks()) block.OnBlockTouch(block.GetLife());
-		player.Run(1f);
-	}
-
 	[Fact]
 	public void PauseAndQuitScheduleFiveEveningRemindersWithTheIncomeUntilThen()
 	{
@@ -117,10 +111,10 @@ public class RemainingJobsTests : SceneTest
 		Assert.Equal((false, true), (Tab("Shop").interactable, Tab("Upgrades").interactable));
 
 		Image booster = Tab("Boosters").GetComponent<Image>();
-		ClearLevel();
-		ClearLevel();
+		ClearLevel(1f);
+		ClearLevel(1f);
 		Assert.NotEqual(new Color(1f, 0.8f, 0f), booster.color);
-		ClearLevel();
+		ClearLevel(1f);
 		Assert.Equal(new Color(1f, 0.8f, 0f), booster.color);
 		player.Click(Bar + "BoostersTab");
 		Assert.Equal(Color.white, booster.color);
@@ -171,7 +165,7 @@ public class RemainingJobsTests : SceneTest
 		string group = PlayerPrefs.GetString("CurrentABTest");
 		Assert.Equal(new[] { "AB Test:" + group }, GameAnalyticsSDK.GameAnalytics.DesignEvents);
 		VoodooSauce.TrackedEvents.Clear();
-		ClearLevel();
+		ClearLevel(1f);
 		Assert.Equal(("Level Achieved", 1), (VoodooSauce.TrackedEvents.Single().Name, (int)VoodooSauce.TrackedEvents.Single().Properties["Level Number"]));
 
 		Relaunch();

@@ -131,5 +131,11 @@ public abstract class SceneTest : EngineTest
     }
 
     protected static Block[] Blocks() => UnityEngine.Object.FindObjectsOfType<Block>();
+
+    protected void ClearLevel(float seconds)
+    {
+        foreach (Block block in Blocks()) block.OnBlockTouch(block.GetLife());
+        player.Run(seconds);
+    }
     protected static string Text(string path) => Player.Find(path).GetComponent<Text>().text;
 }
