@@ -137,5 +137,6 @@ public abstract class SceneTest : EngineTest
         foreach (Block block in Blocks()) block.OnBlockTouch(block.GetLife());
         player.Run(seconds);
     }
+
     protected static string Text(string path) => Player.Find(path).GetComponent<Text>().text;
 }
