@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs 5 to 10 (upgrades, collect, prestige, boosters, offline earnings, shop) in the host's scenes, driven by its commands.</summary>
+/// <summary>Upgrades, collect, prestige, boosters, offline earnings and the shop in the host's scenes, driven by its commands.</summary>
 [Collection("Engine")]
 public class EconomyTests : SceneTest
 {

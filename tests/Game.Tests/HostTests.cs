@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The jobs as a player meets them, in the host's own scenes with frames stepped here.</summary>
+/// <summary>Launch, tap, balls, levels and saving, as a player meets them, in the host's own scenes with frames stepped here.</summary>
 [Collection("Engine")]
 public class HostTests : SceneTest
 {

@@ -117,7 +117,7 @@ public class PhysicsTests : EngineTest
     }
 }
 
-/// <summary>Rules job 3 rests on, in the host's scene: the tracker's speed and unsticking, the prestige ball's splash.</summary>
+/// <summary>Rules the balls rest on, in the host's scene: the tracker's speed and unsticking, the prestige ball's splash.</summary>
 [Collection("Engine")]
 public class BallRuleTests : SceneTest
 {

@@ -9,9 +9,9 @@ using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
 
-/// <summary>Jobs 12-17 and 20 as a player meets them in the host's scenes.</summary>
+/// <summary>Reminders, settings, navigation, the rating prompt, A/B tests, the older ad and store paths and the small pieces, as a player meets them in the host's scenes.</summary>
 [Collection("Engine")]
-public class RemainingJobsTests : SceneTest
+public class SettingsAndServicesTests : SceneTest
 {
 	const string Bar = "Canvas/BottomBar/", Settings = Bar + "Settings/";
 
@@ -279,7 +279,7 @@ public class RemainingJobsTests : SceneTest
 	}
 }
 
-/// <summary>Jobs 21 and 22: pieces no scene places, built directly.</summary>
+/// <summary>The post-processing leftovers and the editor's ball helper: pieces no scene places, built directly.</summary>
 [Collection("Engine")]
 public class LeftoverPiecesTests : EngineTest
 {
