@@ -23,6 +23,7 @@ public abstract class EngineTest : IDisposable
         InAppManager.HasPurchasedNoAds = false;
         PassiveGeneration.Disabled = false;
         Set(typeof(InternetManager), "OnInternetConnect", null); // no listener left by an earlier test's store
+        Set(typeof(IdleBallsPurchaseDelegate), "OnStoreConnect", null); // nor an earlier test's shop or no-ads button
         // As at a launch: no debug managers until Preload's DebugManager wakes, the statics the debug menu sets hold their defaults,
         // and the player is in the group most are drawn into (scene 1, no tracking).
         DebugManager.BallsManager = null;
