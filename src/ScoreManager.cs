@@ -17,7 +17,7 @@ public class ScoreManager : MonoBehaviour
 
     private double tempScore;
     private double totalScore;
-    private int revenueMultplier;
+    private int revenueMultiplier;
     private int permanentMultiplier;
 
     public static event Action<int> OnMultiplierChange;
@@ -46,7 +46,7 @@ public class ScoreManager : MonoBehaviour
 
     public void LoadData()
     {
-        revenueMultplier = PlayerData.GetRevenueMultiplier();
+        revenueMultiplier = PlayerData.GetRevenueMultiplier();
         totalScore = PlayerData.GetTotalScore();
         score = PlayerData.GetScore();
         tempScore = PlayerData.GetTempScore();
@@ -74,7 +74,7 @@ public class ScoreManager : MonoBehaviour
         PlayerData.SaveScore(this.score);
         PlayerData.SaveTotalScore(this.totalScore);
         PlayerData.SaveTempScore(this.tempScore);
-        PlayerData.SaveRevenueMultiplier(this.revenueMultplier);
+        PlayerData.SaveRevenueMultiplier(this.revenueMultiplier);
     }
 
     public void IncreasePermanentMultiplier(int amount)
@@ -98,12 +98,12 @@ public class ScoreManager : MonoBehaviour
 
     public int GetRevenueMultiplier()
     {
-        return this.revenueMultplier;
+        return this.revenueMultiplier;
     }
 
     public void SetRevenueMultiplier(int newValue)
     {
-        this.revenueMultplier = newValue;
+        this.revenueMultiplier = newValue;
     }
 
     public void IncrementDirectScore(double amount)
@@ -116,7 +116,7 @@ public class ScoreManager : MonoBehaviour
     public void IncrementScore(double amount)
     {
         // The two multipliers add: revenue 2 plus permanent 3 makes each coin worth 5.
-        amount *= this.revenueMultplier + permanentMultiplier;
+        amount *= this.revenueMultiplier + permanentMultiplier;
         this.totalScore += amount;
 
         // In temp mode earnings gather separately until CollectTempScore moves them into score.
