@@ -136,20 +136,18 @@ public class ScoreManager : MonoBehaviour
     {
         // The amount comes with its multipliers applied (AddReward applies the revenue one, the
         // temp score has them already), so the amount paid is the amount shown.
-        double realAmount = amount;
-
-        GameUIManager.Instance.SetRewardText("+" + realAmount.ToShortString());
+        GameUIManager.Instance.SetRewardText("+" + amount.ToShortString());
         yield return new WaitForSeconds(0.5f);
 
         float seconds = 0;
-        double reward = realAmount;
+        double reward = amount;
         double amountAdded = 0;
 
         while (seconds < duration)
         {
             // Pays a per-frame share over the duration, never more than is left; the remainder is
             // added after the loop so the full amount is paid.
-            double rewardPerLoop = Math.Min(Time.deltaTime / duration * realAmount, reward);
+            double rewardPerLoop = Math.Min(Time.deltaTime / duration * amount, reward);
             reward -= rewardPerLoop;
             amountAdded += rewardPerLoop;
 
@@ -174,7 +172,7 @@ public class ScoreManager : MonoBehaviour
 
         GameUIManager.Instance.SetRewardText(string.Empty);
 
-        double lastAmount = realAmount - amountAdded;
+        double lastAmount = amount - amountAdded;
         if (lastAmount > 0)
         {
             if (UseTempScore)
@@ -188,9 +186,6 @@ public class ScoreManager : MonoBehaviour
                 IncrementDirectScore(lastAmount);
             }
         }
-
-        reward -= lastAmount;
-        amountAdded += lastAmount;
     }
 
     public void AddReward(double amount)
