@@ -69,8 +69,7 @@ public class AdManager : MonoBehaviour
     /// </summary>
     private float GetSecondsElapsedSinceLastFS()
     {
-        float secondsElapsedSinceLastClick = (float)(System.DateTime.Now - lastFSSeenTime).TotalSeconds;
-        return secondsElapsedSinceLastClick;
+        return (float)(System.DateTime.Now - lastFSSeenTime).TotalSeconds;
     
     }
 
@@ -97,8 +96,7 @@ public class AdManager : MonoBehaviour
     /// </summary>
     bool CanShowFS()
     {
-        bool result = !InAppManager.HasPurchasedNoAds && HasIntersitialReady() && GetSecondsElapsedSinceLastFS() >= SecondsBetweenFS;
-        return result;
+        return !InAppManager.HasPurchasedNoAds && HasIntersitialReady() && GetSecondsElapsedSinceLastFS() >= SecondsBetweenFS;
     }
 
     void OnEnable()
