@@ -288,17 +288,17 @@ public class AdManager : MonoBehaviour
         MoPubMediationSetting chartboostSettings = new MoPubMediationSetting("Chartboost");
         chartboostSettings.Add("customId", "the-user-id");
 
-        MoPubMediationSetting vungeSettings = new MoPubMediationSetting("Vungle");
-        vungeSettings.Add("userId", "the-user-id");
-        vungeSettings.Add("cancelDialogBody", "Cancel Body");
-        vungeSettings.Add("cancelDialogCloseButton", "Shut it Down");
-        vungeSettings.Add("cancelDialogKeepWatchingButton", "Watch On");
-        vungeSettings.Add("cancelDialogTitle", "Cancel Title");
+        MoPubMediationSetting vungleSettings = new MoPubMediationSetting("Vungle");
+        vungleSettings.Add("userId", "the-user-id");
+        vungleSettings.Add("cancelDialogBody", "Cancel Body");
+        vungleSettings.Add("cancelDialogCloseButton", "Shut it Down");
+        vungleSettings.Add("cancelDialogKeepWatchingButton", "Watch On");
+        vungleSettings.Add("cancelDialogTitle", "Cancel Title");
 
         // Rebuilt on every load of the units, so earlier entries are dropped first.
         mediationSettings.Clear();
         mediationSettings.Add(chartboostSettings);
-        mediationSettings.Add(vungeSettings);
+        mediationSettings.Add(vungleSettings);
     }
 
     /// <summary>
@@ -549,7 +549,7 @@ public class AdManager : MonoBehaviour
     /// <summary>
     /// The callback is cleared after one use so a single video grants only one reward.
     /// </summary>
-    public void onRewardedVideoReceivedRewardEvent(MoPubManager.RewardedVideoData adUnitId)
+    public void onRewardedVideoReceivedRewardEvent(MoPubManager.RewardedVideoData rewardData)
     {
         if (currentRewardedCallback != null)
         {
@@ -579,9 +579,9 @@ public class AdManager : MonoBehaviour
     /// Even a click refetches, which replaces the loaded list while the current video may still be
     /// open.
     /// </summary>
-    public void onRewardedVideoClickedEvent(string str)
+    public void onRewardedVideoClickedEvent(string adUnitId)
     {
-        MyLog("onRewardedVideoClickedEvent : " + str);
+        MyLog("onRewardedVideoClickedEvent : " + adUnitId);
         if (!debug)
             FetchVideos();
     }
@@ -590,7 +590,7 @@ public class AdManager : MonoBehaviour
     /// A closed rewarded video restarts the interstitial pacing timer, so an interstitial cannot
     /// follow it within SecondsBetweenFS.
     /// </summary>
-    public void onRewardedVideoClosedEvent(string str)
+    public void onRewardedVideoClosedEvent(string adUnitId)
     {
         lastFSSeenTime = System.DateTime.Now;
         if (OnRewardedClosedCallback != null)
@@ -598,7 +598,7 @@ public class AdManager : MonoBehaviour
             OnRewardedClosedCallback();
         }
 
-        MyLog("onRewardedVideoClosedEvent : " + str);
+        MyLog("onRewardedVideoClosedEvent : " + adUnitId);
         if (!debug)
             FetchVideos();
     }
