@@ -108,14 +108,14 @@ public class DebugMenu : MonoBehaviour {
 
 	private string GetPathName(string path)
 	{
-		string parent = path;
+		string pathName = path;
 
 		if(path.Contains("/"))
 		{
-			parent = path.Substring(path.LastIndexOf('/') + 1);
+			pathName = path.Substring(path.LastIndexOf('/') + 1);
 		}
 
-		return parent;
+		return pathName;
 	}
 
 	private void CreateSubMenu(string path)
