@@ -41,8 +41,8 @@ public class UpgradeUI : MonoBehaviour
     {
         SetName(name.GetTranslatedItem());
         // Adds one more TranslationTextUI on every call, so this should be called once per row.
-        var a = NameText.gameObject.AddComponent<TranslationTextUI>();
-        a.SetItem(name);
+        var translation = NameText.gameObject.AddComponent<TranslationTextUI>();
+        translation.SetItem(name);
     }
 
     public void SetLevel(int level)
