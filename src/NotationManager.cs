@@ -39,7 +39,7 @@ public class NotationManager : MonoBehaviour
 
 		// When disabled, Instance stays unset, so DisplayMenu does nothing and the prompt never
 		// shows.
-		if (isEnabled == true)
+		if (isEnabled)
 			Instance = this;
 
 		canvasGroup = GetComponent<CanvasGroup>();
@@ -89,7 +89,7 @@ public class NotationManager : MonoBehaviour
 
     IEnumerator Timer()
     {
-        while (HasTimerExpired() == false)
+        while (!HasTimerExpired())
         {
             // Checks once a second rather than every frame.
             yield return new WaitForSeconds(1f);
@@ -99,14 +99,12 @@ public class NotationManager : MonoBehaviour
 
     double GetSecondsElapsed()
     {
-        System.DateTime now = System.DateTime.Now;
-        System.TimeSpan timeSpan = now - notationTimer;
-        return timeSpan.TotalSeconds;
+        return (System.DateTime.Now - notationTimer).TotalSeconds;
     }
 
     bool HasTimerExpired()
     {
-        return (GetSecondsElapsed() >= secondsBeforeDisplay);
+        return GetSecondsElapsed() >= secondsBeforeDisplay;
     }
 
 
