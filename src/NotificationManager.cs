@@ -9,14 +9,14 @@ public class NotificationManager : MonoBehaviour
     public static DateTime GetNotificationTime(int day)
     {
         // Current day
-        DateTime dt = DateTime.Now.AddDays(day);
+        DateTime time = DateTime.Now.AddDays(day);
 
         // Add intial time
-        dt = new DateTime(dt.Year, dt.Month, dt.Day);
+        time = new DateTime(time.Year, time.Month, time.Day);
         // Start of the target day plus 19 hours gives 7pm local time.
-        dt = dt.AddHours(19); // 7pm
+        time = time.AddHours(19); // 7pm
 
-        return dt;
+        return time;
     }
 
     public static void ClearNotifications()
@@ -24,14 +24,14 @@ public class NotificationManager : MonoBehaviour
         AndroidNotificationCenter.CancelAllScheduledNotifications();
     }
 
-    public static void PushRevenuNotification(double revenu, int day)
+    public static void PushRevenuNotification(double revenue, int day)
     {
-        PushRevenuNotification(revenu, GetNotificationTime(day));
+        PushRevenuNotification(revenue, GetNotificationTime(day));
     }
 
-    public static void PushRevenuNotification(double revenu, DateTime date)
+    public static void PushRevenuNotification(double revenue, DateTime date)
     {
         AndroidNotificationCenter.RegisterNotificationChannel(new AndroidNotificationChannel(ChannelId, "Revenue", "Earnings waiting in the game", Importance.Default));
-        AndroidNotificationCenter.SendNotification(new AndroidNotification("Your balls kept working!", "Come back to collect " + revenu.ToShortString() + "!", date), ChannelId);
+        AndroidNotificationCenter.SendNotification(new AndroidNotification("Your balls kept working!", "Come back to collect " + revenue.ToShortString() + "!", date), ChannelId);
     }
 }
