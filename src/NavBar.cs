@@ -50,8 +50,8 @@ public class NavBar : MonoBehaviour
 
     public void Disable()
     {
-        foreach (var b in navBarButtons)
-            b.interactable = false;
+        foreach (var button in navBarButtons)
+            button.interactable = false;
     }
 
     public void Enable()
