@@ -45,7 +45,7 @@ public class ShopManager : MonoBehaviour
 		ScoreManager.OnMultiplierChange += UpdateMultiplierLabel;
 		this.OnCurrencyChange += UpdateShopItemButtons;
 		buttons = new List<ShopItemButton>();
-		currency = PlayerPrefs.GetInt("idleballs_total_currency", 0);
+		currency = PlayerPrefs.GetInt(k_totalCurrency, 0);
 		RefreshUI();
 		if (createNoAdsButton)
 		{
@@ -219,7 +219,7 @@ public class ShopManager : MonoBehaviour
 
 	private void Save()
 	{
-		PlayerPrefs.SetInt("idleballs_total_currency", currency);
+		PlayerPrefs.SetInt(k_totalCurrency, currency);
 		RefreshUI();
 	}
 
