@@ -82,10 +82,10 @@ public class ShopManager : MonoBehaviour
 					throw new System.ArgumentOutOfRangeException();
 				}
 			}
-			ShopItemButton shopItemButton2 = Object.Instantiate(buttonPrefab);
-			shopItemButton2.transform.SetParent(buttonsContent, false);
-			shopItemButton2.SetItem(shopItem);
-			buttons.Add(shopItemButton2);
+			ShopItemButton itemButton = Object.Instantiate(buttonPrefab);
+			itemButton.transform.SetParent(buttonsContent, false);
+			itemButton.SetItem(shopItem);
+			buttons.Add(itemButton);
 			switch (shopItem.Type)
 			{
 			case ShopItem.ItemType.Currency:
@@ -93,11 +93,11 @@ public class ShopManager : MonoBehaviour
 				// For currency items Cost holds a product index for the store, not an in-game
 				// price.
 				string itemPrice = IdleBallsPurchaseDelegate.GetCurrencyPrice(shopItem.Cost);
-				shopItemButton2.SetCost(itemPrice);
+				itemButton.SetCost(itemPrice);
 				// Copy into a local so each callback keeps its own item rather than the loop
 				// variable.
 				ShopItem item = shopItem;
-				shopItemButton2.SetButtonCallback(delegate
+				itemButton.SetButtonCallback(delegate
 				{
 					IdleBallsPurchaseDelegate.BuyCurrency(item.Cost);
 				});
@@ -105,19 +105,19 @@ public class ShopManager : MonoBehaviour
 			}
 			case ShopItem.ItemType.Multiplier:
 			{
-				ShopItem itemTemp = shopItem;
-				shopItemButton2.SetButtonCallback(delegate
+				ShopItem item = shopItem;
+				itemButton.SetButtonCallback(delegate
 				{
-					BuyMultiplier(itemTemp.Cost, itemTemp.Value);
+					BuyMultiplier(item.Cost, item.Value);
 				});
 				break;
 			}
 			case ShopItem.ItemType.Timewarp:
 			{
-				ShopItem itemTemp = shopItem;
-				shopItemButton2.SetButtonCallback(delegate
+				ShopItem item = shopItem;
+				itemButton.SetButtonCallback(delegate
 				{
-					BuyTimewarp(itemTemp.Cost, itemTemp.Value);
+					BuyTimewarp(item.Cost, item.Value);
 				});
 				break;
 			}
