@@ -164,7 +164,7 @@ public class ShopManager : MonoBehaviour
 				button.SetCost(IdleBallsPurchaseDelegate.GetCurrencyPrice(button.GetItem().Cost));
 			}
 		}
-		if ((bool)noAdsButton)
+		if (noAdsButton)
 		{
 			noAdsButton.SetCost(IdleBallsPurchaseDelegate.GetNoAdsPrice());
 		}
@@ -193,7 +193,7 @@ public class ShopManager : MonoBehaviour
 		if (cost <= currency)
 		{
 			RemoveCurrency(cost);
-			if ((bool)NavBar.Instance)
+			if (NavBar.Instance)
 			{
 				NavBar.Instance.CloseCurrentMenu();
 			}
