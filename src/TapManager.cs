@@ -126,11 +126,11 @@ public class TapManager : MonoBehaviour
 		Tap.OnBlockHit(block.OnBlockTouch(Tap.Upgrade.GetCurrentValue()));
 		if (block == null || !block.isActiveAndEnabled)
 		{
-			Vibrations.Trigger(iOSHapticFeedback.iOSFeedbackType.ImpactHeavy);
+			Vibrations.Trigger(onDestroyFeedback);
 		}
 		else
 		{
-			Vibrations.Trigger(iOSHapticFeedback.iOSFeedbackType.ImpactLight);
+			Vibrations.Trigger(onHitFeedback);
 		}
 	}
 
