@@ -65,11 +65,11 @@ public class TapManager : MonoBehaviour
 
 	public void TouchWorld(Vector2 screenPos)
 	{
-		Vector3 wp = Camera.main.ScreenToWorldPoint(screenPos);
-		wp.z = 0;
-		if (TapZone.bounds.Contains(wp))
+		Vector3 worldPos = Camera.main.ScreenToWorldPoint(screenPos);
+		worldPos.z = 0;
+		if (TapZone.bounds.Contains(worldPos))
 		{
-			Vector2 touchPos = new Vector2(wp.x, wp.y);
+			Vector2 touchPos = new Vector2(worldPos.x, worldPos.y);
 			Block[] blocks = FindObjectsOfType<Block>();
 			foreach (var block in blocks)
 			{
