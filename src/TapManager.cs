@@ -74,7 +74,7 @@ public class TapManager : MonoBehaviour
 			foreach (var block in blocks)
 			{
 				// A block is hit when the touch lies within about half its radius.
-				if ((Vector2.Distance(touchPos, block.transform.position) < BlockSpawner.blockRadius / 1.9f))
+				if (Vector2.Distance(touchPos, block.transform.position) < BlockSpawner.blockRadius / 1.9f)
 				{
 					var tapParticles = Instantiate(GameManager.GameSettings.TapHitParticlesPrefab, block.transform.position, Quaternion.identity);
 					tapParticles.transform.localScale = Vector3.one * BlockSpawner.blockRadius;
