@@ -34,7 +34,7 @@ public class MuteButton : MonoBehaviour {
     void Awake()
     {
         // Loads the saved state in Awake so that IsMuted is correct before any Start runs.
-        muted = LoadMuteSate();
+        muted = LoadMuteState();
     }
 
     void Start () {
@@ -87,7 +87,7 @@ public class MuteButton : MonoBehaviour {
         }
     }
 
-    static bool LoadMuteSate()
+    static bool LoadMuteState()
     {
         // Mute is stored as the presence of the key alone; its value is never read.
         return PlayerPrefs.HasKey(k_muteSound);
