@@ -106,8 +106,8 @@ public class BallsManager : MonoBehaviour {
         ball.Upgrade.SetUpgradeUI(ball.gameObject, upgradeUI, ball.GetSpriteColor());
     }
 
-    private void CreateCrossPromoUI(CrossPromoInline UpgradeUIPrefab, Transform UpgradeParent) {
-        var crossPromoUI = Instantiate(UpgradeUIPrefab);
+    private void CreateCrossPromoUI(CrossPromoInline crossPromoPrefab, Transform UpgradeParent) {
+        var crossPromoUI = Instantiate(crossPromoPrefab);
         crossPromoUI.transform.SetParent(UpgradeParent, false);
     }
 
