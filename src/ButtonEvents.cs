@@ -68,12 +68,12 @@ public class ButtonEvents : MonoBehaviour, IPointerDownHandler, IPointerUpHandle
     /// </summary>
     Rect GetRect()
     {
-        Vector3[] v = new Vector3[4];
-        rect.GetWorldCorners(v);
-        float x = v[0].x;
-        float y = v[0].y;
-        float width = v[3].x - v[0].x;
-        float height = v[2].y - v[3].y;
+        Vector3[] corners = new Vector3[4];
+        rect.GetWorldCorners(corners);
+        float x = corners[0].x;
+        float y = corners[0].y;
+        float width = corners[3].x - corners[0].x;
+        float height = corners[2].y - corners[3].y;
         return new Rect(x, y, width, height);
     }
 
