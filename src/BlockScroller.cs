@@ -20,9 +20,9 @@ public class BlockScroller : MonoBehaviour {
 
     void Update() {
         if (scrollingEnabled) {
-            float dist = VerticalScrollingSpeed * Time.deltaTime;
-            float dist2 = HorizontalScrollingSpeed * Time.deltaTime;
-            Vector3 move = Vector3.up * dist + Vector3.right * dist2;
+            float verticalDist = VerticalScrollingSpeed * Time.deltaTime;
+            float horizontalDist = HorizontalScrollingSpeed * Time.deltaTime;
+            Vector3 move = Vector3.up * verticalDist + Vector3.right * horizontalDist;
             blockSpawner.transform.position += move;
             positionMoved += move.magnitude;
 
