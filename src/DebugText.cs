@@ -25,7 +25,7 @@ public class DebugText : MonoBehaviour
 		{
 			return;
 		}
-		var str = string.Concat(new object[] { "[", DateTime.Now, "] ", text });
+		var str = "[" + DateTime.Now + "] " + text;
 		instance.debugText.text += str + Environment.NewLine;
 		Debug.Log(str);
 	}
