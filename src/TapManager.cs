@@ -65,16 +65,16 @@ public class TapManager : MonoBehaviour
 
 	public void TouchWorld(Vector2 screenPos)
 	{
-		Vector3 wp = Camera.main.ScreenToWorldPoint(screenPos);
-		wp.z = 0;
-		if (TapZone.bounds.Contains(wp))
+		Vector3 worldPos = Camera.main.ScreenToWorldPoint(screenPos);
+		worldPos.z = 0;
+		if (TapZone.bounds.Contains(worldPos))
 		{
-			Vector2 touchPos = new Vector2(wp.x, wp.y);
+			Vector2 touchPos = new Vector2(worldPos.x, worldPos.y);
 			Block[] blocks = FindObjectsOfType<Block>();
 			foreach (var block in blocks)
 			{
 				// A block is hit when the touch lies within about half its radius.
-				if ((Vector2.Distance(touchPos, block.transform.position) < BlockSpawner.blockRadius / 1.9f))
+				if (Vector2.Distance(touchPos, block.transform.position) < BlockSpawner.blockRadius / 1.9f)
 				{
 					var tapParticles = Instantiate(GameManager.GameSettings.TapHitParticlesPrefab, block.transform.position, Quaternion.identity);
 					tapParticles.transform.localScale = Vector3.one * BlockSpawner.blockRadius;
@@ -126,11 +126,11 @@ public class TapManager : MonoBehaviour
 		Tap.OnBlockHit(block.OnBlockTouch(Tap.Upgrade.GetCurrentValue()));
 		if (block == null || !block.isActiveAndEnabled)
 		{
-			Vibrations.Trigger(iOSHapticFeedback.iOSFeedbackType.ImpactHeavy);
+			Vibrations.Trigger(onDestroyFeedback);
 		}
 		else
 		{
-			Vibrations.Trigger(iOSHapticFeedback.iOSFeedbackType.ImpactLight);
+			Vibrations.Trigger(onHitFeedback);
 		}
 	}
 
