@@ -61,15 +61,14 @@ public class LocalizedString : ScriptableObject
 		// French and leaves the rest unchanged. Extra columns are ignored.
 		if (keys.Contains("\t"))
 		{
-			string[] array = keys.Split('\t');
+			string[] columns = keys.Split('\t');
 			// The raw row is cleared once it has been split.
 			keys = string.Empty;
-			int num = 0;
-			Translation[] array2 = translations;
-			foreach (Translation translation in array2)
+			int column = 0;
+			foreach (Translation translation in translations)
 			{
-				translation.translation = array[num];
-				if (++num >= array.Length)
+				translation.translation = columns[column];
+				if (++column >= columns.Length)
 				{
 					break;
 				}
@@ -77,11 +76,10 @@ public class LocalizedString : ScriptableObject
 		}
 		else
 		{
-			Translation[] array2 = translations;
 			// Without tabs, every language gets the same text.
-			foreach (Translation translation2 in array2)
+			foreach (Translation translation in translations)
 			{
-				translation2.translation = keys;
+				translation.translation = keys;
 			}
 		}
 	}
@@ -104,8 +102,7 @@ public class LocalizedString : ScriptableObject
 	/// </summary>
 	public bool HasTranslation(SystemLanguage language)
 	{
-		Translation[] array = translations;
-		foreach (Translation translation in array)
+		foreach (Translation translation in translations)
 		{
 			if (translation.language == language)
 			{
@@ -117,9 +114,8 @@ public class LocalizedString : ScriptableObject
 
 	public string GetTranslation(SystemLanguage language)
 	{
-		Translation[] array = translations;
 		// The first entry wins if a language appears twice.
-		foreach (Translation translation in array)
+		foreach (Translation translation in translations)
 		{
 			if (translation.language == language)
 			{
