@@ -48,15 +48,15 @@ public class PrestigeManager : MonoBehaviour
         LevelSystem.Instance.Stop();
 
         // Destroy blocks & balls
-        List<GameObject> list = FindObjectsOfType<Block>().Select(b => b.gameObject).ToList();
-        list.AddRange(FindObjectsOfType<Ball>().Select(b => b.gameObject));
+        List<GameObject> targets = FindObjectsOfType<Block>().Select(b => b.gameObject).ToList();
+        targets.AddRange(FindObjectsOfType<Ball>().Select(b => b.gameObject));
 
         // Play prestige effect
         ps.Play();
 
-        foreach (GameObject obj in list)
+        foreach (GameObject target in targets)
         {
-            Ball ball = obj.GetComponent<Ball>();
+            Ball ball = target.GetComponent<Ball>();
             if (ball)
             {
                 // Prestige balls and idle balls are left untouched.
@@ -64,7 +64,7 @@ public class PrestigeManager : MonoBehaviour
                 {
                     // Making running balls kinematic takes them out of the physics, so the move
                     // tweens carry them cleanly to the centre.
-                    obj.GetComponent<Rigidbody2D>().isKinematic = true;
+                    target.GetComponent<Rigidbody2D>().isKinematic = true;
                 }
                 else
                 {
@@ -72,36 +72,36 @@ public class PrestigeManager : MonoBehaviour
                 }
             }
 
-            Block b = obj.GetComponent<Block>();
-            if (b)
+            Block block = target.GetComponent<Block>();
+            if (block)
             {
                 // Destroy colliders
-                Destroy(b.GetComponent<CircleCollider2D>());
+                Destroy(block.GetComponent<CircleCollider2D>());
             }
 
             // Scale to zero
-            float scaleSpeed = UnityEngine.Random.Range(2f, 3f);
-            obj.transform.DOScale(0f, scaleSpeed).SetEase(Ease.InExpo).OnComplete(delegate
+            float duration = UnityEngine.Random.Range(2f, 3f);
+            target.transform.DOScale(0f, duration).SetEase(Ease.InExpo).OnComplete(delegate
             {
                 if (ball)
                     ball.ResetScale();
             });
 
             // Move to center screen
-            obj.transform.DOMove(centerScreen, scaleSpeed).SetEase(Ease.InBack).OnComplete(delegate
+            target.transform.DOMove(centerScreen, duration).SetEase(Ease.InBack).OnComplete(delegate
             {
                 if (ball)
                 {
                     // Balls are kept for reuse and moved back to the start; only blocks are
                     // destroyed.
-                    obj.transform.position = defaultBallPosition;
+                    target.transform.position = defaultBallPosition;
 
-                    if (obj.GetComponentInChildren<TrailRenderer>())
-                        obj.GetComponentInChildren<TrailRenderer>().Clear();
+                    if (target.GetComponentInChildren<TrailRenderer>())
+                        target.GetComponentInChildren<TrailRenderer>().Clear();
                 }
                 else
                 {
-                    Destroy(obj);
+                    Destroy(target);
                 }
             });
         }
