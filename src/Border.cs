@@ -20,29 +20,29 @@ public class Border : MonoBehaviour
     public void Refresh()
     {
         // Thickness of the border in world units.
-        float borderWidth = 5;
+        float thickness = 5;
         
-        float cameraWidth = borderWidth;
-        float cameraHeight = ScreenSize.GetScreenWorldHeight();
+        float width = thickness;
+        float height = ScreenSize.GetScreenWorldHeight();
 
         float invertMultiplier = IsInverted ? -1 : 1;
         
         if(IsVertical)
         {
-            cameraHeight = borderWidth;
-            cameraWidth = ScreenSize.GetScreenWorldWidth();
+            height = thickness;
+            width = ScreenSize.GetScreenWorldWidth();
             
             // Vertical borders sit above the screen, or below it when inverted; they are shifted
             // by half their thickness plus OffsetY so the inner face lines up with the edge.
-            transform.position = new Vector3(0, invertMultiplier * (ScreenSize.GetScreenWorldHeight() / 2 + cameraHeight / 2 + OffsetY));
+            transform.position = new Vector3(0, invertMultiplier * (ScreenSize.GetScreenWorldHeight() / 2 + height / 2 + OffsetY));
         }
         else
         {
             // Horizontal borders sit right of the screen, or left when inverted, half their
             // thickness past the edge. OffsetY is not applied here.
-            transform.position = new Vector3(invertMultiplier * (ScreenSize.GetScreenWorldWidth() / 2 + cameraWidth / 2), 0);
+            transform.position = new Vector3(invertMultiplier * (ScreenSize.GetScreenWorldWidth() / 2 + width / 2), 0);
         }
 
-        transform.localScale = new Vector3(cameraWidth, cameraHeight);
+        transform.localScale = new Vector3(width, height);
     }
 }
