@@ -122,7 +122,7 @@ public class PassiveGeneration : MonoBehaviour
         double baseGain = GetIncomePerSecond() * seconds;
 
         // needSeconds false shows any positive gain, skipping the more-than-3-seconds threshold.
-        if (!needSeconds || seconds > 3f)
+        if (!needSeconds || seconds > minimumSecondsWhileAway)
         {
             if (baseGain > 0)
             {
@@ -201,7 +201,7 @@ public class PassiveGeneration : MonoBehaviour
 
         while (seconds < duration)
         {
-            float percent = Mathf.Clamp01((seconds) / duration);
+            float percent = Mathf.Clamp01(seconds / duration);
             UI.SetRewardText((startAmount + (endAmount - startAmount) * percent).ToShortString());
 
             seconds += Time.deltaTime;
