@@ -81,7 +81,7 @@ public class BallTracker: MonoBehaviour
         _collisionsOnWalls = collisionIsABlock ? 0 : _collisionsOnWalls + 1;
         if (_collisionsOnWalls > 8)
         {
-            GoToClosestBlock();
+            GoToRandomBlock();
         }
         
         if (other.contacts.Length > 0)
@@ -114,7 +114,7 @@ public class BallTracker: MonoBehaviour
         
     }
 
-    private void GoToClosestBlock()
+    private void GoToRandomBlock()
     {
         var direction = GetDirectionToRandomBlock();
         if (direction != Vector2.zero)
