@@ -21,7 +21,7 @@ public class WarningScreen : MonoBehaviour
         instance = this;
 
         cancelButton.onClick.AddListener(CloseScreen);
-        continueButton.onClick.AddListener(Purchase);
+        continueButton.onClick.AddListener(Confirm);
         // Starts hidden, and the callback is cleared so an old action cannot run later.
         CloseScreen();
     }
@@ -49,7 +49,7 @@ public class WarningScreen : MonoBehaviour
         opened = true;
     }
 
-    private void Purchase()
+    private void Confirm()
     {
         Action callback = currentCallback;
         // The screen closes first, dropping the stored callback, so a Show from within the
