@@ -68,12 +68,12 @@ public class CrossPromoInline : MonoBehaviour
 
 	private void Hide()
 	{
-		base.gameObject.SetActive(value: false);
+		gameObject.SetActive(false);
 	}
 
 	private void Show()
 	{
-		base.gameObject.SetActive(value: true);
+		gameObject.SetActive(true);
 	}
 
 	private void Clear()

@@ -80,7 +80,7 @@ public class DebugManager : MonoBehaviour {
 	{
 		accelerometer = value;
 
-		if(value == true && SystemInfo.supportsGyroscope)
+		if(value && SystemInfo.supportsGyroscope)
 		{
 			Input.gyro.enabled = true;
 		}

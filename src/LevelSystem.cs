@@ -87,7 +87,7 @@ public class LevelSystem : MonoBehaviour
     {
         // Total life grows geometrically: with base 100 and multiplier 1.1, level 2 has 100 *
         // 1.1^2 = 121.
-        return GameManager.GameSettings.BlocksBaseLife * Math.Pow(GameManager.GameSettings.BlocksLifeMultiplier, (double)level);
+        return GameManager.GameSettings.BlocksBaseLife * Math.Pow(GameManager.GameSettings.BlocksLifeMultiplier, level);
     }
 
     public void RegenerateLevel()

@@ -15,12 +15,12 @@ public class ResetPositionAtAwake : MonoBehaviour
 		{
 			// Resets the position before deactivating, so the object shows in place when enabled
 			// later.
-			base.gameObject.SetActive(false);
+			gameObject.SetActive(false);
 		}
 	}
 
 	public void ResetPosition()
 	{
-		((RectTransform)base.transform).anchoredPosition = Vector2.zero;
+		((RectTransform)transform).anchoredPosition = Vector2.zero;
 	}
 }

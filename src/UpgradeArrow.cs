@@ -13,7 +13,7 @@ public class UpgradeArrow : MonoBehaviour
 
     public void SetUpgradeArrow(bool active)
     {
-        var color = (active) ? upgradeColorActive : upgradeColorInactive;
+        var color = active ? upgradeColorActive : upgradeColorInactive;
         // Reassigns the sprite only when it differs, so an unchanged state causes no redundant
         // sprite change.
         if (Image.sprite != iconNormal)
@@ -25,7 +25,7 @@ public class UpgradeArrow : MonoBehaviour
 
     public void SetUpgradeLock(bool active)
     {
-        var color = (active) ? upgradeColorActive : upgradeColorInactive;
+        var color = active ? upgradeColorActive : upgradeColorInactive;
         Image.color = color;
         // In the locked state, "can buy" shows the unlock icon; otherwise the locked icon is
         // shown.
