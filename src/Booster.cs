@@ -66,7 +66,7 @@ public class Booster : MonoBehaviour {
         return isRunning;
     }
 
-    private int GetSeconds() {
+    private int GetSecondsToAdd() {
         // Caps added time so the remaining countdown never exceeds MaxDuration. Ex: Duration 30,
         // MaxDuration 60, multiplier 60, 3000s left: min(1800, 3600-3000)=600 seconds added.
         return Mathf.Max(0, Mathf.Min(Duration * SecondsMultiplier, MaxDuration * SecondsMultiplier - (int)GetSecondsRemaining()));
@@ -136,7 +136,7 @@ public class Booster : MonoBehaviour {
     public void IncreaseBooster() {
         // Adds to the running total, so watching again while running extends the same countdown
         // without restarting it.
-        totalDuration += GetSeconds();
+        totalDuration += GetSecondsToAdd();
 
         // Only a stopped booster restarts its clock and coroutine; a running one just gets a
         // larger total.
