@@ -41,37 +41,37 @@ public class Borders : MonoBehaviour
 
 	public void RefreshBorders()
 	{
-		Vector2 vector = new Vector2(ScreenSize.GetScreenWorldWidth(), ScreenSize.GetScreenWorldHeight());
+		Vector2 screenSize = new Vector2(ScreenSize.GetScreenWorldWidth(), ScreenSize.GetScreenWorldHeight());
 		if (topCollider != null)
 		{
 			// With offset 192 the top wall covers 192/1920 = 10% of the screen height and sits
 			// flush with the top edge.
-			topCollider.size = new Vector2(vector.x, (float)offset / 1920f * vector.y);
-			topCollider.offset = new Vector2(0f, vector.y / 2f - topCollider.size.y / 2f);
+			topCollider.size = new Vector2(screenSize.x, offset / 1920f * screenSize.y);
+			topCollider.offset = new Vector2(0f, screenSize.y / 2f - topCollider.size.y / 2f);
 		}
 		if (botCollider != null)
 		{
 			// The bottom wall takes the rest. With 192 and 1080 it covers 648/1920 = 33.75%.
-			botCollider.size = new Vector2(vector.x, (float)(1920 - offset - gameHeight) / 1920f * vector.y);
-			botCollider.offset = new Vector2(0f, (0f - vector.y) / 2f + botCollider.size.y / 2f);
+			botCollider.size = new Vector2(screenSize.x, (1920 - offset - gameHeight) / 1920f * screenSize.y);
+			botCollider.offset = new Vector2(0f, -screenSize.y / 2f + botCollider.size.y / 2f);
 		}
 		if (leftCollider != null)
 		{
-			leftCollider.size = new Vector2(1f, vector.y);
+			leftCollider.size = new Vector2(1f, screenSize.y);
 			// These walls are one unit thick and sit just outside the screen edge.
-			leftCollider.offset = new Vector2((0f - (vector.x + leftCollider.size.x)) / 2f, 0f);
+			leftCollider.offset = new Vector2(-(screenSize.x + leftCollider.size.x) / 2f, 0f);
 		}
 		if (rightCollider != null)
 		{
-			rightCollider.size = new Vector2(1f, vector.y);
-			rightCollider.offset = new Vector2((vector.x + rightCollider.size.x) / 2f, 0f);
+			rightCollider.size = new Vector2(1f, screenSize.y);
+			rightCollider.offset = new Vector2((screenSize.x + rightCollider.size.x) / 2f, 0f);
 		}
 		// The block zone sits directly under the top wall, so it needs both colliders.
-		if (!(blockZone != null) || !(topCollider != null))
+		if (blockZone == null || topCollider == null)
 		{
 			return;
 		}
-		blockZone.size = new Vector2(vector.x, (float)gameHeight / 1920f * vector.y);
-		blockZone.offset = new Vector2(0f, vector.y / 2f - topCollider.size.y - blockZone.size.y / 2f);
+		blockZone.size = new Vector2(screenSize.x, gameHeight / 1920f * screenSize.y);
+		blockZone.offset = new Vector2(0f, screenSize.y / 2f - topCollider.size.y - blockZone.size.y / 2f);
 	}
 }
