@@ -35,11 +35,11 @@ public static class Extensions
 		}
 		// Enumerating a Transform gives only its direct children. GetComponentInChildren returns
 		// the parent's own Transform first, so only direct children are searched.
-		foreach (Transform componentInChild in gameObject.GetComponentInChildren<Transform>(includeInactive: true))
+		foreach (Transform child in gameObject.GetComponentInChildren<Transform>(includeInactive: true))
 		{
-			if (componentInChild.gameObject.name == name)
+			if (child.gameObject.name == name)
 			{
-				return componentInChild.gameObject;
+				return child.gameObject;
 			}
 		}
 		return null;
@@ -91,20 +91,18 @@ public static class Extensions
 		int length = text.Length;
 		if (text.Length > 3)
 		{
-			string text2 = string.Empty;
-			text2 = text.Substring(0, 3);
+			string shortText = text.Substring(0, 3);
 			// 1234567 has 7 digits: "123" plus a dot after 7 % 3 = 1 digit, and unit (7-1)/3 = 2.
 			// The result is "1.23m". 123456 gives "123k".
-			int num = length % 3;
-			if (num > 0)
+			int dotIndex = length % 3;
+			if (dotIndex > 0)
 			{
-				text2 = text2.Insert(num, ".");
+				shortText = shortText.Insert(dotIndex, ".");
 			}
-			int num2 = (length - 1) / 3;
-			string text3 = string.Empty;
+			int unitIndex = (length - 1) / 3;
 			// Units past the end of the table fall back to GetNewIndex.
-			text3 = ((num2 >= StringUnits.Length) ? GetNewIndex(num2 - StringUnits.Length) : StringUnits[num2]);
-			return text2 + text3;
+			string unit = unitIndex >= StringUnits.Length ? GetNewIndex(unitIndex - StringUnits.Length) : StringUnits[unitIndex];
+			return shortText + unit;
 		}
 		return text;
 	}
