@@ -35,14 +35,10 @@ public class TranslationManager : MonoBehaviour
 
 	public void RefreshLanguage()
 	{
-		int num = 0;
 		// Also finds inactive and unloaded-scene objects, so hidden texts are updated too.
-		object[] array = Resources.FindObjectsOfTypeAll(typeof(TranslationTextUI));
-		object[] array2 = array;
-		foreach (TranslationTextUI translationTextUI in array2)
+		foreach (TranslationTextUI translationTextUI in Resources.FindObjectsOfTypeAll(typeof(TranslationTextUI)))
 		{
 			translationTextUI.Apply();
-			num++;
 		}
 	}
 }
