@@ -102,23 +102,23 @@ public class Upgrade
         }
 
         // Cost grows geometrically: BaseCost 10 with CostMultiplier 1.5 gives 22.5 at level 2.
-        return data.BaseCost * Math.Pow((double)data.CostMultiplier, level);
+        return data.BaseCost * Math.Pow(data.CostMultiplier, level);
     }
 
     private double GetValue(int level)
     {
         if(data.PowerIsExp)
         {
-            double sum = Math.Pow(data.ValueMultiplier, level);
+            double factor = Math.Pow(data.ValueMultiplier, level);
 
             if(data.MinimumProgressEnabled)
             {
                 // The linear floor keeps growth going when ValueMultiplier is close to 1:
                 // BaseValue 10 at level 5 gives at least 15/10 = 1.5.
-                sum = Math.Max(sum, (data.BaseValue + level)/ data.BaseValue);
+                factor = Math.Max(factor, (data.BaseValue + level)/ data.BaseValue);
             }
 
-            return data.BaseValue * sum;
+            return data.BaseValue * factor;
         }
         else
         {
