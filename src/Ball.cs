@@ -282,7 +282,7 @@ public class Ball : MonoBehaviour
                                                       
                                                       float dist = Vector2.Distance(center, b.transform.position);
 
-                                                      double proximityValue = Mathf.Pow(1 - Mathf.Clamp01((float)dist / 5.0f), 2);
+                                                      double proximityValue = Mathf.Pow(1 - Mathf.Clamp01(dist / 5.0f), 2);
                                                       return Upgrade.GetCurrentValue() * proximityValue;
                                                   });
         }
