@@ -22,7 +22,7 @@ public class NoteStar : MonoBehaviour {
 
     public void SetStar(bool enabled)
     {
-        image.color = (enabled) ? starOn : starOff;
+        image.color = enabled ? starOn : starOff;
     }
 
 }
