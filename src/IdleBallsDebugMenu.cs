@@ -99,7 +99,7 @@ public class IdleBallsDebugMenu : DebugMenu {
 
         // ------------------------- Notifications
 
-        CreateAction("Notifications", "Test notification in 5s", "Send a PushNotification in 5 seconds", delegate () { NotificationManager.PushRevenuNotification((double) 123456, System.DateTime.Now.AddSeconds(5) ); } );
+        CreateAction("Notifications", "Test notification in 5s", "Send a PushNotification in 5 seconds", delegate () { NotificationManager.PushRevenuNotification(123456, System.DateTime.Now.AddSeconds(5) ); } );
 
         // ------------------------- UI
 
