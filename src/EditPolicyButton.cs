@@ -8,7 +8,7 @@ public class EditPolicyButton : MonoBehaviour
 		// The button is only kept where GDPR applies.
 		if (!VoodooGDPR.IsGdprApplicable())
 		{
-			Object.Destroy(base.gameObject);
+			Destroy(gameObject);
 		}
 	}
 

@@ -14,9 +14,9 @@ public class TouchEffect : MonoBehaviour
 	private void Start()
 	{
 		_spriteRenderer = GetComponentInChildren<SpriteRenderer>();
-		Object.Destroy(base.gameObject, Duration);
-		base.transform.localScale = 0.3f * Vector3.one;
-		base.transform.DOScale(1f, Duration);
+		Destroy(gameObject, Duration);
+		transform.localScale = 0.3f * Vector3.one;
+		transform.DOScale(1f, Duration);
 		_spriteRenderer.DOFade(0f, Duration);
 	}
 }
