@@ -20,9 +20,9 @@ public class TenjinManager : MonoBehaviour
 
     void Start()
     {
-        var instance = Tenjin.getInstance(API_KEY);
+        var tenjin = Tenjin.getInstance(API_KEY);
         // Connects at start and again on every resume from pause.
-        instance.Connect();
+        tenjin.Connect();
     }
 
     public void SendEventTest()
@@ -98,10 +98,10 @@ public class TenjinManager : MonoBehaviour
     void OnApplicationPause(bool pauseStatus)
     {
         // Reconnects only on resume; pausing sends nothing.
-        if (pauseStatus == false)
+        if (!pauseStatus)
         {
-            var instance = Tenjin.getInstance(API_KEY);
-            instance.Connect();
+            var tenjin = Tenjin.getInstance(API_KEY);
+            tenjin.Connect();
         }
     }
 }
