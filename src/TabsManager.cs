@@ -130,9 +130,9 @@ public class TabsManager : MonoBehaviour
 		{
 			return;
 		}
-		foreach (var t in Instance.tabButtons)
+		foreach (var button in Instance.tabButtons)
 		{
-			t.interactable = false;
+			button.interactable = false;
 		}
 	}
 }
