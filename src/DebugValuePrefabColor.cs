@@ -18,7 +18,7 @@ public class DebugValuePrefabColor : DebugValuePrefab {
 		UpdateColor(color, true);
 	}
 
-	private void UpdateColor(Color color, bool text = true)
+	private void UpdateColor(Color color, bool updateText = true)
 	{
 		if(color.a > 0)
 		{
@@ -45,7 +45,7 @@ public class DebugValuePrefabColor : DebugValuePrefab {
 			}
 		}
 
-		if(text)
+		if(updateText)
 		{
 			if(OnColorStringChange != null)
 			{
