@@ -17,10 +17,10 @@ public class DebugValuePrefabBool : DebugValuePrefab {
 	{
 		base.SetDebugValue(value);
 
-		DebugValue<bool> newValue = value as DebugValue<bool>;
+		DebugValue<bool> boolValue = value as DebugValue<bool>;
 
-		toggle.isOn = newValue.GetValue();
-		UpdateUI(newValue.GetValue());
+		toggle.isOn = boolValue.GetValue();
+		UpdateUI(boolValue.GetValue());
 	}
 
 	private void UpdateUI(bool enabled)
@@ -39,8 +39,8 @@ public class DebugValuePrefabBool : DebugValuePrefab {
 
 	public void SetBool(bool enabled)
 	{
-		DebugValue<bool> newValue = value as DebugValue<bool>;
-		newValue.SetValue(enabled);
+		DebugValue<bool> boolValue = value as DebugValue<bool>;
+		boolValue.SetValue(enabled);
 
 		UpdateUI(enabled);
 	}
