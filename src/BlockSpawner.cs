@@ -124,16 +124,16 @@ public class BlockSpawner : MonoBehaviour
 
     IEnumerator BlockCreation(int count, double life, float interval)
     {
-        int total = 0;
+        int placed = 0;
         for (int i = 0; i < count; i++)
         {
             Vector3 randomPosition = GetRandomNonOverlappingPosition();
-            // Zero marks a failed placement, so that block is skipped and total can end below
+            // Zero marks a failed placement, so that block is skipped and placed can end below
             // count.
             if (randomPosition != Vector3.zero)
             {
                 CreateBlockAtPositionWithLife(randomPosition, life, life);
-                total++;
+                placed++;
             }
 
             // There is no wait after the last block, so the creation event follows it at once.
@@ -144,7 +144,7 @@ public class BlockSpawner : MonoBehaviour
         }
         
         // Reports the requested count and life plus how many blocks were actually placed.
-        OnAllBlocksCreated?.Invoke(count, life, total);
+        OnAllBlocksCreated?.Invoke(count, life, placed);
     }
 
     public BlocksData GetBlocksData()
