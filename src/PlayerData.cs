@@ -190,8 +190,8 @@ public class PlayerData {
         return PlayerPrefs.GetInt(PERMANENT_MULTIPLIER_KEY, 0);
     }
 
-    public static void SavePermanentMultiplier(int mutliplier) {
-        PlayerPrefs.SetInt(PERMANENT_MULTIPLIER_KEY, mutliplier);
+    public static void SavePermanentMultiplier(int multiplier) {
+        PlayerPrefs.SetInt(PERMANENT_MULTIPLIER_KEY, multiplier);
     }
     #endregion
 }
