@@ -28,14 +28,14 @@ public static class Extensions
 
 	public static GameObject BetterFind(string parent, string name)
 	{
-		GameObject gameObject = GameObject.Find(parent);
-		if (gameObject == null)
+		GameObject parentObject = GameObject.Find(parent);
+		if (parentObject == null)
 		{
 			return null;
 		}
 		// Enumerating a Transform gives only its direct children. GetComponentInChildren returns
 		// the parent's own Transform first, so only direct children are searched.
-		foreach (Transform child in gameObject.GetComponentInChildren<Transform>(includeInactive: true))
+		foreach (Transform child in parentObject.GetComponentInChildren<Transform>(includeInactive: true))
 		{
 			if (child.gameObject.name == name)
 			{
@@ -71,7 +71,7 @@ public static class Extensions
 	/// </summary>
 	public static string GetNewIndex(int index)
 	{
-		return ((char)(97 + index / 26)).ToString() + (char)(97 + index % 26);
+		return ((char)('a' + index / 26)).ToString() + (char)('a' + index % 26);
 	}
 
 	/// <summary>
