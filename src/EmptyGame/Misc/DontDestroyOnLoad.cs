@@ -7,7 +7,7 @@ namespace EmptyGame.Misc
 		private void Awake()
 		{
 			// Applies only to a root object.
-			Object.DontDestroyOnLoad(base.gameObject);
+			Object.DontDestroyOnLoad(gameObject);
 		}
 	}
 }
